@@ -1,0 +1,19 @@
+using System;
+
+using cylerel.cache;
+using cylerel.ObjKit;
+using cylerel.dal;
+using cylerel.dal.Browse;
+
+
+namespace cylerel.galbezo.dal
+{
+	/// <summary>
+	/// mbMember表对应类
+	/// </summary>
+	[Serializable()]
+	[CacheAttribute]
+    public class MbMemberEx : MbMember<MbMemberEx>
+    {
+    }
+}

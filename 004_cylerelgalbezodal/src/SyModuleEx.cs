@@ -1,0 +1,20 @@
+using System;
+
+using cylerel.cache;
+using cylerel.ObjKit;
+using cylerel.dal;
+using cylerel.dal.Browse;
+
+
+namespace cylerel.galbezo.dal
+{
+	/// <summary>
+	/// syModule表对应类
+	/// </summary>
+	[Serializable()]
+	[CacheAttribute]
+    public class SyModuleEx : SyModule<SyModuleEx>
+    { 
+		
+	}
+}
