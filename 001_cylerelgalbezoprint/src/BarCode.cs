@@ -1,5 +1,4 @@
 using cylerel.dal;
-using cylerel.framework;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;

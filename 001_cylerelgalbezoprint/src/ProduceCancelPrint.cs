@@ -1,5 +1,4 @@
 using cylerel.dal;
-using cylerel.framework;
 using cylerel.galbezo.dal;
 using System;
 using System.Collections.Generic;
@@ -476,7 +475,7 @@ namespace cylerel.galbezo.print
         private Font GetFont(PtItemEx p)
         {
             string _fontName = p.FontName;
-            float _fontSize = p.FontSize;
+            float _fontSize = (float)p.FontSize;
             FontStyle fs = FontStyle.Regular;
             if (p.FontBold)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Printing;
-using cylerel.framework;
 using cylerel.galbezo.dal;
 using cylerel.dal;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Web.Script.Serialization;
 using cylerel.common;
-using cylerel.framework;
 using cylerel.log;
 using cylerel.galbezo.dal;
 

@@ -1,4 +1,3 @@
-using cylerel.galbezo.mngview;
 
 namespace cylerel.galbezo.webservice
 {

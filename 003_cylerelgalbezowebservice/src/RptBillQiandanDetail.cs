@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using cylerel.framework;
 using cylerel.galbezo.dal;
 using cylerel.galbezo.print;
-using cylerel.dal.mssql;
 using cylerel.dal;
 
 namespace cylerel.galbezo.webservice

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using cylerel.framework;
 using cylerel.galbezo.dal;
 using cylerel.galbezo.print;
-using cylerel.dal.mssql;
 
 using cylerel.dal;
 

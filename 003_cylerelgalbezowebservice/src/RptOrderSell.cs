@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using cylerel.dal;
 using System.Data;
-using cylerel.dataence;
 using System.Xml.Serialization;
 
 namespace cylerel.galbezo.webservice

@@ -7,7 +7,6 @@ using cylerel.galbezo.dal;
 using System.Web.Script.Serialization;
 using System.Data;
 using cylerel.common;
-using cylerel.galbezo.biz;
 using cylerel.dal;
 using System.Web.Script.Services;
 using System.Web.Services;

@@ -4,17 +4,11 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
 using System.Web.Services;
-using cylerel.web;
-using cylerel.galbezo.web;
 using cylerel.galbezo.dal;
-using cylerel.framework;
 using cylerel.dal;
 using cylerel.log;
-using cylerel.utils;
-using cylerel.galbezo.dao;
 using cylerel.galbezo.print;
 using System.Data;
-using cylerel.galbezo.card;
 
 namespace cylerel.galbezo.webservice
 {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.EnterpriseServices;
 using System.Data;
 using cylerel.dal;
-using cylerel.framework;
 using cylerel.log;
 using cylerel.galbezo.dal;
 using cylerel.galbezo.print;

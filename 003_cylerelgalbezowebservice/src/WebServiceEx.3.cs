@@ -11,13 +11,8 @@ using System.Web.Script.Services;
 using cylerel.common;
 using cylerel.dal;
 using cylerel.galbezo.dal;
-using cylerel.galbezo.ErrorCode;
 using cylerel.log;
-using cylerel.net;
-using cylerel.galbezo.extend;
-using agree;
 using System.Data;
-using cylerel.galbezo.dataAccess;
 
 
 

@@ -8,7 +8,6 @@ using cylerel;
 using cylerel.galbezo.print;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
-using cylerel.framework;
 
 
 namespace cylerel.galbezo.webservice

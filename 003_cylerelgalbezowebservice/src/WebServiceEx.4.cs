@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.Services;
 using cylerel.dal;
 using cylerel.galbezo.dal;
-using cylerel.utils;
 using cylerel.log;
 namespace cylerel.galbezo.webservice
 {

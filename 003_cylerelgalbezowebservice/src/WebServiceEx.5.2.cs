@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using cylerel.galbezo.dal;
-using cylerel.galbezo.biz;
 using cylerel.dal;
 using cylerel.log;
 

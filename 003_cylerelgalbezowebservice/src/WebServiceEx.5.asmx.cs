@@ -1,6 +1,5 @@
 using cylerel.dal;
 using cylerel.log;
-using cylerel.framework;
 using cylerel.galbezo.dal;
 using cylerel.galbezo.print;
 using System;

@@ -12,7 +12,6 @@ using System.IO;
 using System.Net;
 
 using cylerel.log;
-using cylerel.framework;
 
 using cylerel.galbezo.dal;
 

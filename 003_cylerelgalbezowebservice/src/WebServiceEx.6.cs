@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Services;
 using System.EnterpriseServices;
 using cylerel.galbezo.print;
-using cylerel.framework;
 using cylerel.galbezo.dal;
 using cylerel.dal;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Services;
-using cylerel.framework;
 using cylerel.dal;
 using cylerel.galbezo.dal;
 using cylerel.log;

@@ -8,10 +8,8 @@ using System.Web.Script.Services;
 
 using cylerel.log;
 using cylerel.dal;
-using cylerel.data;
 using cylerel.galbezo.dal;
 using cylerel.galbezo.print;
-using ClassLibrary;
 using System.Data;
 using System.Linq;
 

@@ -42,7 +42,7 @@ namespace cylerel.galbezo.dal
         {
             // Today's date at midnight is excluded, so drinks expiring today are not yet counted
             // as expired.
-            var param = new SqlDescribe("ExpireDate", CompareOperator.LessThan, DateTime.Now.Date);
+            var param = new SqlDescribe("ExpireDate", CompareOperator.Less, DateTime.Now.Date);
             var param1 = new SqlDescribe("IsStocked", CompareOperator.Equal, false);
             return this.LoadByDescribe(param, param1);
         }

@@ -3,7 +3,6 @@ namespace cylerel.galbezo.dal
 using System;
 using System.Transactions;
 using cylerel.dal;
-using cylerel.orm.config;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using cylerel.cache;
 using cylerel.dal;
 using cylerel.galbezo.dal.built;
 using System.Data;
-using cylerel.utils;
 using System.Collections.Generic;
 
 namespace cylerel.galbezo.dal

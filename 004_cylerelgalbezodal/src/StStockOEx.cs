@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Transactions;
 using cylerel.dal;
-using cylerel.orm.config;
 
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data.SqlClient;
 using cylerel.dal;
 using cylerel.cache;
-using cylerel.db;
 
 namespace cylerel.galbezo.dal
 {

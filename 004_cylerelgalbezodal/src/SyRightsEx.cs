@@ -1,9 +1,7 @@
 using System;
 
 using cylerel.cache;
-using cylerel.ObjKit;
 using cylerel.dal;
-using cylerel.dal.Browse;
 
 
 namespace cylerel.galbezo.dal

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using cylerel.dal;
 using cylerel.cache;
 using cylerel.security;
-using cylerel.conf;
 using System.Linq;
 
 namespace cylerel.galbezo.dal

@@ -1,8 +1,5 @@
 using System.Data.Common;
 using cylerel.common;
-using cylerel.entlib.aop;
-using cylerel.entlib.related;
-using cylerel.entlib.fact;
 
 namespace cylerel.bll
 {

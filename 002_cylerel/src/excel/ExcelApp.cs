@@ -159,7 +159,7 @@ namespace cylerel.excel
             }
             catch (Exception ex)
             {
-                ex.CatchThrow();
+                ExceptionHandle.CatchThrow(ex);
             }
         }
 
@@ -320,7 +320,7 @@ namespace cylerel.excel
             }
             catch (Exception ex)
             {
-                ex.CatchThrow();
+                ExceptionHandle.CatchThrow(ex);
             }
         }
 
@@ -347,7 +347,7 @@ namespace cylerel.excel
             }
             catch (Exception ex)
             {
-                ex.CatchThrow();
+                ExceptionHandle.CatchThrow(ex);
             }
         }
 

@@ -7,7 +7,7 @@ namespace cylerel.fact
     /// </summary>
     internal interface IObjectFactory
     {
-        object CreateObject(Type type, object[] args);
+        object CreateObject(Type type, params object[] args);
         void ReleaseObject(object obj);
     }
 }

@@ -101,7 +101,7 @@ namespace cylerel.fact
         }
 
         #region IObjectFactory 成员
-        public object CreateObject(Type type, object[] args)
+        public object CreateObject(Type type, params object[] args)
         {
             return GetObject(type, args, null);
         }

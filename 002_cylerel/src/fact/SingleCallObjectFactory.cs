@@ -24,7 +24,7 @@ namespace cylerel.fact
 		/// <param name="type"></param>
 		/// <param name="args"></param>
 		/// <returns></returns>
-		public object CreateObject(Type type, object[] args)
+		public object CreateObject(Type type, params object[] args)
 		{
 			return Activator.CreateInstance(type, args);
 		}

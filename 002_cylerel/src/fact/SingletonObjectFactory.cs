@@ -29,7 +29,7 @@ namespace cylerel.fact
 			}
 		}
 
-		public object CreateObject(Type type, object[] args)
+		public object CreateObject(Type type, params object[] args)
 		{
 			// Instances are cached per Type, so args only matter on the first call. Later calls
 			// return the first instance even if their args differ.

@@ -4,7 +4,6 @@ using cylerel.config;
 using System.Runtime.InteropServices;
 using System.EnterpriseServices;
 using System.ServiceModel;
-using cylerel.rmi.service ;
 
 namespace cylerel.trans
 {
