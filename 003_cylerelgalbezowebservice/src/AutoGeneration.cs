@@ -286,7 +286,7 @@ namespace cylerel.galbezo.webservice
 
 
         #region 批次保存
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public virtual object[] WS_SaveMore(string ipAddr, string PID, string user, string pwd, object[] objs)
         {
 
@@ -319,7 +319,7 @@ namespace cylerel.galbezo.webservice
         }
         #endregion
         #region 批次新增
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public virtual object[] WS_AddMore(string ipAddr, string PID, string user, string pwd, object[] objs)
         {
 
@@ -350,7 +350,7 @@ namespace cylerel.galbezo.webservice
         }
         #endregion
         #region 批次編輯
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public virtual void WS_EditMore(string ipAddr, string PID, string user, string pwd, object[] objs)
         {
 
@@ -375,7 +375,7 @@ namespace cylerel.galbezo.webservice
         }
         #endregion
         #region 批次刪除
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public virtual void WS_DeleteMore(string ipAddr, string PID, string user, string pwd, object[] objs)
         {
             ValidateIdentity(ipAddr, PID, user, pwd, objs[0]);

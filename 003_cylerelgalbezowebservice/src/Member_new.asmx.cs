@@ -75,7 +75,7 @@ FROM dbo.mbMemberCard mc
         public MbMemberEventEx[] GetMemberCardLog(DateTime start, DateTime end,string eventType,string cardNo)
         {
             AppFun func = new AppFun();
-            DateTime balanceDate = func.GetCurBalanceDate();
+            string balanceDate = func.GetCurBalanceDate();
             // Dates are compared by day only, and both ends are inclusive.
             string sql = "select * from MbMemberEvent  Where (BalanceDate between '" + start.ToString("yyyy-MM-dd") + "' and '" + end.ToString("yyyy-MM-dd") + "')";
             // Only integers or single-quoted tokens are kept. Anything else is dropped before it
@@ -129,9 +129,9 @@ FROM dbo.mbMemberCard mc
         {
             SqlDescribe[] sqlDesc = new SqlDescribe[3];
             sqlDesc[0] = new SqlDescribe("CardID", CompareOperator.Equal, new object[] { card.ID });
-            sqlDesc[1] = new SqlDescribe("Count", CompareOperator.GreaterThan, new object[] { 0 });
+            sqlDesc[1] = new SqlDescribe("Count", CompareOperator.Great, new object[] { 0 });
             // Only goods with a positive count that expire today or later are listed.
-            sqlDesc[2] = new SqlDescribe("ExpireDate", CompareOperator.GreaterThanEqual, new object[] { DateTime.Now.Date });
+            sqlDesc[2] = new SqlDescribe("ExpireDate", CompareOperator.GreatEqual, new object[] { DateTime.Now.Date });
             MbMemberGoodsEx[] cardGoods = new MbMemberGoodsEx().LoadByDescribe(sqlDesc).CastEx<MbMemberGoodsEx>().ToArrayEx();
             StringBuilder value = new StringBuilder();
             value.Append("卡号：" + card.CardNo + "；剩余物品(");

@@ -16,6 +16,16 @@ namespace cylerel.galbezo.webservice
         public string PosUserName;
         public decimal Amount;
 
+        /// <summary>
+        /// 房台收银和会员开卡、充值的收款汇总
+        /// </summary>
+        public PosReport[] GetAll()
+        {
+            var items = GetRoomPos();
+            items.AddRange(GetMemberPos());
+            return items.ToArray();
+        }
+
         public List<PosReport> GetRoomPos()
         {
             var items = new List<PosReport>();

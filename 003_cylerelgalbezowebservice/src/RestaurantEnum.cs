@@ -121,5 +121,38 @@ namespace cylerel.galbezo.webservice
         打单 = 6,
         收银 = 7,
         坏房 = 8,
+        /// <summary>
+        /// 已收银，继续消费时另开新单
+        /// </summary>
+        续单 = 9,
+    }
+
+    /// <summary>
+    /// 结账方式
+    /// </summary>
+    public enum EnumCheckOutMode
+    {
+        后结,
+        点单即出品,
+        先收银后出品
+    }
+
+    /// <summary>
+    /// 落单明细状态
+    /// </summary>
+    public enum EnumOrderStatus
+    {
+        已落单,
+        已出单
+    }
+
+    /// <summary>
+    /// 房台价格方案（rmRoom.PriceScheme）
+    /// </summary>
+    public enum GoodsHallVisibleType
+    {
+        大厅类型 = 0,
+        包房类型 = 1,
+        会员类型 = 2
     }
 }

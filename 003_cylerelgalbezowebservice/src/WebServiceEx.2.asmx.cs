@@ -14,16 +14,16 @@ namespace cylerel.galbezo.webservice
 {
     public partial class WebServiceEx : AutoGeneration
     {
-        [System.Web.Services.WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [System.Web.Services.WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Open(OpOpenRoomEx openroom, ClientInfo client, bool isAutoOrder)
         {
             string strInfo = "";
             try
             {
                 var room = new RmRoomEx().Room_Load(openroom.RoomID);
-                if (room.RoomStateID != (int)EnumRoomState.空闲 &&
-                    room.RoomStateID != (int)EnumRoomState.预定 &&
-                    room.RoomStateID != (int)EnumRoomState.预备)
+                if (room.RoomStateID != (int)EnumRoomState.空房 &&
+                    room.RoomStateID != (int)EnumRoomState.订房 &&
+                    room.RoomStateID != (int)EnumRoomState.带位)
                 {
                     return "房间状态错误，无法开房";
                 }
@@ -40,9 +40,9 @@ namespace cylerel.galbezo.webservice
                     reservation.UpdateUserID = openroom.CreateUserID;
                     reservation.UpdateTime = DateTime.Now;
 
-                    room.RoomStateID = (int)EnumRoomState.预定;
+                    room.RoomStateID = (int)EnumRoomState.订房;
                     room.RoomOpCode = (new SyConfigEx().LoadOpCode());
-                    room.Update(RmRoomEx._.RoomStateID, RmRoomEx._.RoomOpCode);
+                    room.Update("RoomStateID", "RoomOpCode");
                     reservation.OpCode = room.RoomOpCode;
                     reservation.MarkAdded();
                     reservation.Save();
@@ -52,12 +52,12 @@ namespace cylerel.galbezo.webservice
                 {
                     reservation.RoomID = room.ID;
                     reservation.OpCode = room.RoomOpCode;
-                    reservation.Load(OpReservationEx._.RoomID, OpReservationEx._.OpCode);
+                    reservation.Load("RoomID", "OpCode");
                 }
 
                 openroom.OpCode = reservation.OpCode;
 
-                if (openroom.Exist(OpOpenRoomEx._.OpCode))
+                if (openroom.Exist("OpCode"))
                 {
                     return "房间已经开房.";
                 }
@@ -79,7 +79,7 @@ namespace cylerel.galbezo.webservice
 
                 if (isAutoOrder)
                 {
-                    var goods = new RmRoomGoodsEx { RoomID = room.ID }.LoadAll(RmRoomGoodsEx._.RoomID);
+                    var goods = new RmRoomGoodsEx { RoomID = room.ID }.LoadAll("RoomID");
                     if (goods != null && goods.Length > 0)
                     {
                         var orderDetails = new List<OpOrderDetailEx>();
@@ -190,9 +190,9 @@ namespace cylerel.galbezo.webservice
             if (room != null)
             {
                 openRoom.OpCode = room.RoomOpCode;
-                if (openRoom.Exist(OpOpenRoomEx._.OpCode))
+                if (openRoom.Exist("OpCode"))
                 {
-                    openRoom.Load(OpOpenRoomEx._.OpCode);
+                    openRoom.Load("OpCode");
                 }
             }
             return openRoom;
@@ -224,7 +224,7 @@ namespace cylerel.galbezo.webservice
                 }
 
                 OpOpenRoomEx openRoom = new OpOpenRoomEx { OpCode = room.RoomOpCode };
-                openRoom.Load(OpOpenRoomEx._.OpCode);
+                openRoom.Load("OpCode");
                 string sql = "select * from opGoods WHERE IsPosVisible = 1";
                 
                 goods = new OpGoodsEx().LoadBySql(sql);
@@ -266,7 +266,7 @@ namespace cylerel.galbezo.webservice
                 }
 
                 OpOpenRoomEx openRoom = new OpOpenRoomEx { OpCode = room.RoomOpCode };
-                openRoom.Load(OpOpenRoomEx._.OpCode);
+                openRoom.Load("OpCode");
 
                 #region 按菜单类型筛选商品
                 string sql = "select * from opGoods";
@@ -322,7 +322,7 @@ namespace cylerel.galbezo.webservice
                 }
 
                 OpOpenRoomEx openRoom = new OpOpenRoomEx { OpCode = room.RoomOpCode };
-                openRoom.Load(OpOpenRoomEx._.OpCode);
+                openRoom.Load("OpCode");
 
                 #region 加载会员菜品
                 string sql = "select * from opGoods WHERE IsMember = 1";
@@ -365,7 +365,7 @@ namespace cylerel.galbezo.webservice
             }
 
             OpOpenRoomEx openRoom = new OpOpenRoomEx { OpCode = room.RoomOpCode };
-            openRoom.Load(OpOpenRoomEx._.OpCode);
+            openRoom.Load("OpCode");
 
             #region 加载会员菜品
             var setGoodsId = membercard.Card.CardType.SetGoodsID;
@@ -380,7 +380,7 @@ namespace cylerel.galbezo.webservice
                         strGoodsId.Add(item.Split(':')[0]);
                     }
                 }
-                goods = new OpGoodsEx().LoadByDescribe(OpGoodsEx._.ID.In(strGoodsId.ToArrayEx()));
+                goods = new OpGoodsEx().LoadByDescribe(new SqlDescribe("ID", CompareOperator.In, strGoodsId.ToArrayEx()));
             }
             #endregion
 
@@ -418,7 +418,7 @@ namespace cylerel.galbezo.webservice
             }
 
             OpOpenRoomEx openRoom = new OpOpenRoomEx { OpCode = room.RoomOpCode };
-            openRoom.Load(OpOpenRoomEx._.OpCode);
+            openRoom.Load("OpCode");
 
 
             if (user.PresentWay == "超送")
@@ -430,7 +430,7 @@ namespace cylerel.galbezo.webservice
                 user.PresentWay.Contains("物品"))
             {
                 var userPresent = new SyUserPresentGoodsEx { UserID = user.ID };
-                var userPresents = userPresent.LoadAll(SyUserPresentGoodsEx._.UserID);
+                var userPresents = userPresent.LoadAll("UserID");
                 List<string> strGoods = new List<string>();
                 if (userPresents != null && userPresents.Length > 0)
                 {
@@ -438,7 +438,7 @@ namespace cylerel.galbezo.webservice
                     {
                         strGoods.AddRange(item.GoodsID.Split(','));
                     }
-                    goods = new OpGoodsEx().LoadByDescribe(OpGoodsEx._.ID.In(strGoods.ToArrayEx()));
+                    goods = new OpGoodsEx().LoadByDescribe(new SqlDescribe("ID", CompareOperator.In, strGoods.ToArrayEx()));
                 }
             }
 

@@ -78,7 +78,7 @@ namespace cylerel.galbezo.webservice
         /// 提交订单
         /// </summary>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Present(SyEmployeeEx user, OpOrdersEx orderMain, OpOrderDetailEx[] orderDetails, ClientInfo client)
         {
             string err = "";
@@ -93,7 +93,7 @@ namespace cylerel.galbezo.webservice
                 RmRoomEx room = new RmRoomEx();
                 room.ID = orderMain.RoomID;
                 room.Load();
-                if (room.RoomStateID != (int)EnumRoomState.消费 && room.RoomStateID != (int)EnumRoomState.预定)
+                if (room.RoomStateID != (int)EnumRoomState.消费 && room.RoomStateID != (int)EnumRoomState.开房)
                 {
                     throw (new Exception("房台不是消费状态,无法下单!"));
                 }
@@ -164,7 +164,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="order"></param>
         /// <param name="dutyuser"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Order_ToPresent(RoomOrder order, SyEmployeeEx dutyuser, ClientInfo client)
         {
             string ret = "";
@@ -242,7 +242,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="order"></param>
         /// <param name="count"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Order_Change(RoomOrder order, OpGoodsEx goods, int count, ClientInfo client)
         {
             string ret = "";

@@ -11,8 +11,8 @@ namespace cylerel.galbezo.webservice
         public SyParamSetEx SysParam_Load(string code, ClientInfo client)
         {
             SyParamSetEx psw = new SyParamSetEx();
-            psw.Code = code;
-            psw.Load("Code");
+            psw.ParaCode = code;
+            psw.Load("ParaCode");
             return psw;
         }
 
@@ -44,7 +44,7 @@ namespace cylerel.galbezo.webservice
                 bool finishPrint = pOne.PrintEntBill(eve.PrintTypes);
                 if (!finishPrint)
                 {
-                    cylerel.log.Log.WriteErr("交易" + eve.ID.ToString() + ",打印不完整");
+                    cylerel.log.Log.WriteError("交易" + eve.ID.ToString() + ",打印不完整");
                 }
                 list.Add(pOne.RoomInvoice);
             }

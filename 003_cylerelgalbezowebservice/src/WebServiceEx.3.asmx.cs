@@ -18,7 +18,7 @@ namespace cylerel.galbezo.webservice
 {
     public partial class WebServiceEx : AutoGeneration
     {
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public string Order_Replace(OpOrdersEx main, OpOrderDetailEx[] details, SyEmployeeEx dutyUser, ClientInfo client)
         {
             string res = "";
@@ -77,7 +77,7 @@ namespace cylerel.galbezo.webservice
             return res;
         }
 
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public OpOrderDetailEx Order_EditPrice(OpOrderDetailEx detail, ClientInfo client)
         {
 
@@ -131,7 +131,7 @@ namespace cylerel.galbezo.webservice
             return newOrderNo;
         }
 
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public string SendGoods_Send(SyEmployeeEx user, string orderNo, BaProduceSiteEx produceSite, ClientInfo client)
         {
             string res = "";
@@ -192,7 +192,7 @@ namespace cylerel.galbezo.webservice
             return res;
         }
 
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public string SendGoods_Cancel(string orderNo)
         {
             string res = "";
@@ -244,7 +244,7 @@ namespace cylerel.galbezo.webservice
             return new RoomOrder().LoadOrderDetail_ByProduce(produceSite);
         }
 
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public string Produce_PrintOrder(OpOrderDetailEx[] details, string produceSerialNumber, BaProduceSiteEx produceSite, ClientInfo client)
         {
             string msg = "";

@@ -31,7 +31,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="orders"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Pos(RmRoomEx posRoom, OpPosEx posMain, OpPosDetailEx[] posDetails, OpOrdersEx[] orders, ClientInfo client)
         {
             string res = "";
@@ -41,7 +41,7 @@ namespace cylerel.galbezo.webservice
             {
                 posRoom.Load();
 
-                if (posRoom.RoomStateID != (int)EnumRoomState.待结账 && posRoom.RoomStateID != (int)EnumRoomState.消费
+                if (posRoom.RoomStateID != (int)EnumRoomState.打单 && posRoom.RoomStateID != (int)EnumRoomState.消费
                     && posRoom.RoomStateID != (int)EnumRoomState.收银)
                 {
                     throw new Exception("房台状态错误,请退出系统重新登录!");
@@ -159,7 +159,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="roomOpCode"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Resume(RmRoomEx room, string roomOpCode,SyEmployeeEx dutyUser, ClientInfo client)
         {
            
@@ -197,7 +197,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="state"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_ChangeState(RmRoomEx room, EnumRoomState state, ClientInfo client)
         {
             room.RoomStateID = (int)state;
@@ -210,12 +210,12 @@ namespace cylerel.galbezo.webservice
         /// <param name="room"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Changed(RmRoomEx room, ClientInfo client)
         {
             room.MarkEdited();
             room.Save();
-            room = this.RmRoom_Load(room.ID);
+            room = new RmRoomEx().Room_Load(room.ID);
 
             string res = AppFun.Serializer(typeof(RmRoomEx), room);
             this.SendMessageToClientAsync("Room|" + res, client);
@@ -230,7 +230,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="room"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_ResetEmpty(RmRoomEx room, ClientInfo client)
         {
             string res = "";
@@ -282,17 +282,17 @@ namespace cylerel.galbezo.webservice
         /// <param name="room"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_ResetEmptyAll(RmRoomEx room, ClientInfo client)
         {
             string res = "";
             try
             {
-                RmRoomEx[] rooms = RmRooms_LoadAll();
+                RmRoomEx[] rooms = new RmRoomEx().Room_LoadAll();
                 foreach (RmRoomEx rof in rooms)
                 {
                     if ((rof.CheckOutMode != "后结" && rof.RoomStateID == (int)EnumRoomState.收银)
-                        || (rof.CheckOutMode == "后结" && rof.RoomStateID == (int)EnumRoomState.已结账))
+                        || (rof.CheckOutMode == "后结" && rof.RoomStateID == (int)EnumRoomState.收银))
                     {
                         if (new RmRoomEx().IsAllOrderPosed(rof))
                         {
@@ -339,7 +339,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="room"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Broken(RmRoomEx room, ClientInfo client)
         {
             room.RoomOpCode = "";
@@ -348,7 +348,7 @@ namespace cylerel.galbezo.webservice
 
         #region 营业结束
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string DoBalance(ClientInfo client)
         {
             Log.Write(client.IPAddr + " " + client.User + "做了营业结束");
@@ -418,7 +418,7 @@ namespace cylerel.galbezo.webservice
 
         #region 挂账查询
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public Jifukuan[] Jifukuan_Query(ClientInfo client)
         {
             Jifukuan jfk = new Jifukuan();
@@ -426,7 +426,7 @@ namespace cylerel.galbezo.webservice
             return jfk.GetJifukuan();
         }
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public Jifukuan Jifukuan_LoadByID(int orderID, ClientInfo client)
         {
             Jifukuan jfk = new Jifukuan();

@@ -84,7 +84,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="details">OpPosDetailEx实体数组</param>
         /// <param name="client">操作员</param>
         /// <returns>返回结果</returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Pos_ChangePayMode(OpPosEx rmPos, OpPosDetailEx[] details, ClientInfo client)
         {
             string result = "";
@@ -215,14 +215,14 @@ namespace cylerel.galbezo.webservice
 
         #region 继续消费
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_ContinueConsume(RmRoomEx room, ClientInfo client)
         {
             string result = "";
             try
             {
                 room.Load();
-                if (room.RoomStateID != (int)EnumRoomState.结账
+                if (room.RoomStateID != (int)EnumRoomState.收银
                     && room.RoomStateID != (int)EnumRoomState.续单)
                 {
                     return "房间状态错误，无法继续消费";
@@ -280,7 +280,7 @@ namespace cylerel.galbezo.webservice
 
         #region 记账还款
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Jizhang_Pos(OpPosEx posMain, OpPosDetailEx[] posDetails, ClientInfo client)
         {
             string result = "";

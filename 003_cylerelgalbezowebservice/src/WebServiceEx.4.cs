@@ -11,7 +11,7 @@ namespace cylerel.galbezo.webservice
         public OpPickBeerEx PickBeer_Add(OpPickBeerEx pick, OpKeepBeerEx keep, ClientInfo client) {
             try
             {
-                pick.BalanceDate = GetBalanceDate();
+                pick.BalanceDate = new AppFun().GetCurBalanceDate();
                 pick.PickDate = DateTime.Now;
                 pick.MarkAdded();
                 pick.Save();
@@ -32,7 +32,7 @@ namespace cylerel.galbezo.webservice
                 return null;
             }
         }
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public MemberCard[] MemberCard_LoadAll(ClientInfo client)
         {
             MemberCard memberCard = new MemberCard();
@@ -41,7 +41,7 @@ namespace cylerel.galbezo.webservice
         /// <summary>
         /// 删除卡级别(若该级别已被使用会删除失败)
         /// </summary>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string CardType_Delete(MbCardTypeEx cardType, ClientInfo client)
         {
             MbCardEx card = new MbCardEx();
@@ -60,7 +60,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="card"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_Delete(MbCardEx card, ClientInfo client)
         {
             MbMemberCardEx cond = new MbMemberCardEx();
@@ -77,7 +77,7 @@ namespace cylerel.galbezo.webservice
             return "";
         }
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 会员开卡增加会员
         /// </summary>
@@ -131,7 +131,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="card"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_Charge(MbCardEx card, string payMode, decimal actualyMoney, MbMemberPresentEx present, string dutyUser, ClientInfo client)
         {
             string result = "";
@@ -215,7 +215,7 @@ namespace cylerel.galbezo.webservice
             return result;
         }
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 会员销卡
         /// </summary>
@@ -243,7 +243,7 @@ namespace cylerel.galbezo.webservice
             MemberCard_Log(memberCard, "会员销卡", logMsg, client);
             return "";
         }
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 挂失会员卡
         /// </summary>
@@ -282,7 +282,7 @@ namespace cylerel.galbezo.webservice
             }
             return "";
         }
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 会员卡挂失取消
         /// </summary>
@@ -304,7 +304,7 @@ namespace cylerel.galbezo.webservice
             MemberCard_Log(memberCard, "会员挂失恢复", logMsg, client);
             return "";
         }
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 会员卡冻结
         /// </summary>
@@ -326,7 +326,7 @@ namespace cylerel.galbezo.webservice
             MemberCard_Log(memberCard, "会员冻结", logMsg, client);
             return "";
         }
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 会员卡冻结恢复
         /// </summary>
@@ -348,7 +348,7 @@ namespace cylerel.galbezo.webservice
             MemberCard_Log(memberCard, "会员冻结恢复", logMsg, client);
             return "";
         }
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         /// <summary>
         /// 卡储物
         /// </summary>

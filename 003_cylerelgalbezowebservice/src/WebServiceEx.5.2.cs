@@ -147,7 +147,7 @@ namespace cylerel.galbezo.webservice
             return r;
         }
 
-        [System.Web.Services.WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [System.Web.Services.WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Op_Log(RmRoomEx room, string eventType, string eventLog, ClientInfo client)
         {
             string r = "";

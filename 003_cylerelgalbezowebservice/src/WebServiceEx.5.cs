@@ -19,7 +19,7 @@ namespace cylerel.galbezo.webservice
     /// </summary>
     public partial class WebServiceEx : AutoGeneration
     {
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_Storage_Off(MbCardEx card, MbMemberGoodsEx[] good, SyEmployeeEx dutyUser, ClientInfo client)
         {
             string retStr = "";
@@ -73,7 +73,7 @@ namespace cylerel.galbezo.webservice
         }
 
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_Deduct(MbCardEx card, decimal deductAmount, string dutyUser, string reason, ClientInfo client)
         {
             string retStr = "ok";
@@ -162,7 +162,7 @@ namespace cylerel.galbezo.webservice
         }
 
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_ManualDeduct(MbCardEx card, decimal deductAmount, string dutyUser, string reason, ClientInfo client)
         {
             string retStr = "ok";
@@ -242,7 +242,7 @@ namespace cylerel.galbezo.webservice
 
 
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_ReturnMoney(MbCardEx card, decimal deductAmount, decimal chargeReturn, decimal PresentReturn, string dutyUser, string reason, ClientInfo client)
         {
             string retStr = "";
@@ -302,7 +302,7 @@ namespace cylerel.galbezo.webservice
         }
 
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_Score(MbCardEx card, decimal amount, string dutyUser, ClientInfo client)
         {
             string retStr = "";
@@ -314,7 +314,7 @@ namespace cylerel.galbezo.webservice
                 memCard.CardID = card.ID;
                 memCard.Load("CardID");
 
-                string now = GetBalanceDate() + " " + DateTime.Now.ToShortTimeString();
+                string now = new AppFun().GetCurBalanceDate() + " " + DateTime.Now.ToShortTimeString();
                 DateTime TimeDate = DateTime.Parse(now);
 
                 decimal balance = AppFun.JudgeCardScoreBili(memCard.Card.CardType, TimeDate);
@@ -344,7 +344,7 @@ namespace cylerel.galbezo.webservice
         }
 
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Card_ScoreExchange(MbScoreExchangeSetEx scoreGood, MbCardEx card, SyEmployeeEx dutyUser, RmRoomEx room, ClientInfo client)
         {
             string retStr = "";

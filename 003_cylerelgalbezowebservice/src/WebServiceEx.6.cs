@@ -16,7 +16,7 @@ namespace cylerel.galbezo.webservice
     /// <summary>
     /// 挂失补办
     /// </summary>
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public string Member_LoseHandle(MbMemberCardEx membercard, MbCardEx newCard, ClientInfo client)
     {
       string result = "";
@@ -52,7 +52,7 @@ namespace cylerel.galbezo.webservice
     /// <summary>
     /// 记录日志
     /// </summary>
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public string MemberCard_Log(MbMemberCardEx membercard, string eventType, string eventLog, ClientInfo client)
     {
       string result = "";
@@ -60,7 +60,7 @@ namespace cylerel.galbezo.webservice
       {
         MbCardEx card = membercard.Card;
         card.Load();
-        string balanceDate = GetBalanceDate();
+        string balanceDate = new AppFun().GetCurBalanceDate();
         MbMemberEventEx entity = new MbMemberEventEx();
         entity.MemberID = membercard.MemberID;
         entity.CardID = card.ID;
@@ -124,7 +124,7 @@ namespace cylerel.galbezo.webservice
       }
       return result;
     }
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public string StGoods_CostpriceUpdate(StStockIEx si, decimal stockNum, ClientInfo client)
     {
       string result = "";
@@ -189,7 +189,7 @@ namespace cylerel.galbezo.webservice
       return filterStockC.LoadAll("StockCkCode");
     }
 
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public StStockCEx[] StockCk_Add(StStockCEx[] datas, ClientInfo client)
     {
 
@@ -220,7 +220,7 @@ namespace cylerel.galbezo.webservice
       return datas;
     }
 
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public string StockIn_Add(StStockIEx[] datas, ClientInfo client)
     {
       string result = "";
@@ -293,7 +293,7 @@ namespace cylerel.galbezo.webservice
       return result;
     }
 
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public string StockIn_Del(StStockIEx s, ClientInfo client)
     {
       string result = "";
@@ -324,7 +324,7 @@ namespace cylerel.galbezo.webservice
       return result;
     }
 
-    [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+    [WebMethod(TransactionOption = TransactionOption.Disabled)]
     public string StockIn_Edit(StStockIEx[] datas, ClientInfo client)
     {
       string result = "";

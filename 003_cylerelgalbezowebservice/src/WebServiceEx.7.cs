@@ -20,7 +20,7 @@ namespace cylerel.galbezo.webservice
     public partial class WebServiceEx : AutoGeneration
     {
         #region 库存
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string StockIn_EditConfirm(StStockIEx[] datas, ClientInfo client)
         {
             string ret = "";
@@ -99,7 +99,7 @@ namespace cylerel.galbezo.webservice
             return item.LoadAll("StockOutCode");
         }
 
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string StockOut_Add(StStockOEx[] datas, ClientInfo client)
         {
             string ret = "";

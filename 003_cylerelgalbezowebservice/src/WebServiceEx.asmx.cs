@@ -27,15 +27,15 @@ namespace cylerel.galbezo.webservice
         /// <param name="dutyUser">责任人</param>
         /// <param name="client">客户端信息</param>
         /// <returns>操作成功返回空字符串，失败返回错误信息</returns>
-        [WebMethod(TransactionOption = TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = TransactionOption.Disabled)]
         public string Room_ExChange(RmRoomEx sourceRoom, RmRoomEx currentRoom, SyEmployeeEx dutyUser, ClientInfo client)
         {
             string msg = "";
             try
             {
-                if (sourceRoom.RoomStateID != (int)EnumRoomState.预订 && sourceRoom.RoomStateID != (int)EnumRoomState.预订报时 && sourceRoom.RoomStateID != (int)EnumRoomState.占用 && sourceRoom.RoomStateID != (int)EnumRoomState.占用预结) return "原房间状态错误，无法换房";
+                if (sourceRoom.RoomStateID != (int)EnumRoomState.订房 && sourceRoom.RoomStateID != (int)EnumRoomState.带位 && sourceRoom.RoomStateID != (int)EnumRoomState.开房 && sourceRoom.RoomStateID != (int)EnumRoomState.消费 && sourceRoom.RoomStateID != (int)EnumRoomState.打单) return "原房间状态错误，无法换房";
                 
-                currentRoom = RmRoom_Load(currentRoom.ID);
+                currentRoom = new RmRoomEx().Room_Load(currentRoom.ID);
                 if (currentRoom.RoomStateID != (int)EnumRoomState.空房) return "目标房间状态错误，无法换房";
 
                 OpReservationEx reservation = new OpReservationEx();
@@ -46,7 +46,7 @@ namespace cylerel.galbezo.webservice
                 reservation.MarkEdited();
                 reservation.Save();
 
-                if (sourceRoom.RoomStateID == (int)EnumRoomState.占用 || sourceRoom.RoomStateID == (int)EnumRoomState.占用预结)
+                if (sourceRoom.RoomStateID == (int)EnumRoomState.开房 || sourceRoom.RoomStateID == (int)EnumRoomState.消费 || sourceRoom.RoomStateID == (int)EnumRoomState.打单)
                 {
                     //换开房
                     OpOpenRoomEx openRoom = new OpOpenRoomEx();
@@ -169,7 +169,7 @@ namespace cylerel.galbezo.webservice
             room.ID = reservation.RoomID;
             room.Load();
 
-            if (room.RoomStateID != (int)EnumRoomState.预订 && room.RoomStateID != (int)EnumRoomState.预订报时)
+            if (room.RoomStateID != (int)EnumRoomState.订房 && room.RoomStateID != (int)EnumRoomState.带位)
             {
                 return "房间状态错误，无法取消订房";
             }
@@ -196,12 +196,12 @@ namespace cylerel.galbezo.webservice
             {
                 currentRoom.Load();
 
-                if (currentRoom.RoomStateID != (int)EnumRoomState.预订 && currentRoom.RoomStateID != (int)EnumRoomState.预订报时 && currentRoom.RoomStateID != (int)EnumRoomState.空房)
+                if (currentRoom.RoomStateID != (int)EnumRoomState.订房 && currentRoom.RoomStateID != (int)EnumRoomState.带位 && currentRoom.RoomStateID != (int)EnumRoomState.空房)
                 {
                     return "原房间状态错误，无法并房";
                 }
 
-                if (desRoom.RoomStateID != (int)EnumRoomState.占用 && desRoom.RoomStateID != (int)EnumRoomState.占用预结)
+                if (desRoom.RoomStateID != (int)EnumRoomState.开房 && desRoom.RoomStateID != (int)EnumRoomState.消费 && desRoom.RoomStateID != (int)EnumRoomState.打单)
                 {
                     return "目标房间状态错误，无法并房";
                 }
@@ -234,7 +234,7 @@ namespace cylerel.galbezo.webservice
             {
                 room.Load();
 
-                if (room.RoomStateID != (int)EnumRoomState.预订 && room.RoomStateID != (int)EnumRoomState.预订报时 && room.RoomStateID != (int)EnumRoomState.空房)
+                if (room.RoomStateID != (int)EnumRoomState.订房 && room.RoomStateID != (int)EnumRoomState.带位 && room.RoomStateID != (int)EnumRoomState.空房)
                 {
                     return "房间状态错误，无法取消并房";
                 }

@@ -139,7 +139,7 @@ namespace cylerel.galbezo.webservice
         /// <param name="membercard"></param>
         /// <param name="client"></param>
         /// <returns></returns>
-        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.RequiresNew)]
+        [WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string Room_Order(SyEmployeeEx user, OpOrdersEx orderMain, OpOrderDetailEx[] orderDetails, MbMemberCardEx membercard, ClientInfo client)
         {
             string message = "";

@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="cylerel.galbezo.webservice.Global" %>
