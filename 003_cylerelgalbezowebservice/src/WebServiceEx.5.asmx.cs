@@ -117,6 +117,18 @@ namespace cylerel.galbezo.webservice
         }
 
         /// <summary>
+        /// 按工号加载员工
+        /// </summary>
+        /// <param name="userNo"></param>
+        /// <returns></returns>
+        private SyEmployeeEx SyEmployeeEx_ByUserNo(string userNo)
+        {
+            SyEmployeeEx user = new SyEmployeeEx { UserNo = userNo };
+            user.Load("UserNo");
+            return user;
+        }
+
+        /// <summary>
         /// 预定开台
         /// </summary>
         /// <param name="roomID"></param>
@@ -278,7 +290,7 @@ namespace cylerel.galbezo.webservice
                 var orders = new OpOrdersEx().LoadByDescribe(
                         new SqlDescribe("OrderType", CompareOperator.Equal, "落单"),
                         new SqlDescribe("OpCode", CompareOperator.Equal, room.RoomOpCode),
-                        new SqlDescribe("PosID", CompareOperator.IsNull),
+                        new SqlDescribe("PosID", CompareOperator.Is),
                         new SqlDescribe("RoomID", CompareOperator.Equal, room.ID)
                     ).CastEx<OpOrdersEx>().ToArrayEx();
                 var illOrder = new RoomOrder().LoadRoomOrder(room).Where(item => !item.PosID.HasValue && !item.IsCanceled && !item.IsPresent).ToArrayEx();
