@@ -13,4 +13,5 @@ bash scripts/db-start.sh >/dev/null
 mariadb --defaults-file="$KTV_RUN/mariadb.cnf" -uroot -e "DROP DATABASE IF EXISTS ktvtest"
 KTV_DB_NAME=ktvtest bash scripts/db-start.sh
 bash scripts/printers.sh
+bash scripts/ftp-start.sh
 dotnet test ktv.slnx --no-build

@@ -223,6 +223,9 @@ namespace cylerel.dal
             // 如果缓存中存在继续处理, 否则从数据库中读取
 
             T clsDataObject = (T)cache[id];
+            // 数据库中有更新的时间戳，则缓存已过期，从数据库中读取
+            if (IsDirtyCache(clsDataObject))
+                return null;
             return clsDataObject;
         }
 

@@ -23,10 +23,6 @@ namespace cylerel.validation
 			}
 		}
 
-        /// <summary>
-        /// An empty tag makes BuilderMessageParams return null, so formatting "{0}不相等!" then throws
-        /// when a comparison fails.
-        /// </summary>
         public EqualStringValidator(string destString)
             : this(destString , "")
 		{ 

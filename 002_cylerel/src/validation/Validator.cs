@@ -157,8 +157,6 @@ namespace cylerel.validation
         /// <returns></returns>
         protected string FormatMessage() 
         {
-            // With no tag, the params array is null, so a message with a {0} placeholder makes
-            // string.Format throw.
             return string.Format(_Message, BuilderMessageParams());
         }
         /// <summary>
@@ -167,9 +165,9 @@ namespace cylerel.validation
         /// <returns>构造失败消息参数，默认值是第一个参数为Tag </returns>
         protected virtual object[] BuilderMessageParams()
         {
-            // Empty and null tags both yield no parameters.
+            // 无标签时以空串代入消息
             if ( _Tag == null || _Tag.Length == 0)
-                return null;
+                return new object[] { "" };
 
             return new object[] { _Tag };
         }
