@@ -6,6 +6,9 @@ using cylerel.security;
 using cylerel.validation;
 using Xunit;
 
+// 测试共用一个数据库（营业日期、房台状态、流水号），逐个运行
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace cylerel.tests
 {
     public class FrameworkTests
