@@ -54,7 +54,7 @@ namespace cylerel.galbezo.webservice
                         new StStockEx().UpdateStockQty(stock);
 
                         // 更新商品成本价格
-                        this.StGoods_CostpriceUpdate(item, item.Qty, client);
+                        this.StGoods_CostpriceUpdate(item, stock.StockQuantity, client);
                     }
                 }
 
