@@ -291,8 +291,8 @@ namespace cylerel.galbezo.webservice
                 RmRoomEx[] rooms = new RmRoomEx().Room_LoadAll();
                 foreach (RmRoomEx rof in rooms)
                 {
-                    if ((rof.CheckOutMode != "后结" && rof.RoomStateID == (int)EnumRoomState.收银)
-                        || (rof.CheckOutMode == "后结" && rof.RoomStateID == (int)EnumRoomState.收银))
+                    if ((rof.TrueCheckOutMode != "后结" && rof.RoomStateID == (int)EnumRoomState.收银)
+                        || (rof.TrueCheckOutMode == "后结" && rof.RoomStateID == (int)EnumRoomState.收银))
                     {
                         if (new RmRoomEx().IsAllOrderPosed(rof))
                         {

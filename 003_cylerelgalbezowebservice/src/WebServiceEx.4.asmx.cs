@@ -33,6 +33,7 @@ namespace cylerel.galbezo.webservice
                 open.OpCode = room.RoomOpCode;
                 open.Load("OpCode");
                 open.IsMember = isMember;
+                open.MarkEdited();
                 open.Save();        //修改开台表
                 OpOrderDetailEx[] details = this.LoadOrderDetail_ByOpCode(room, client);        //获取消费订单详细
                 if (details != null)
