@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the whole program on this machine: MariaDB and the SQL Server stand-in (schema loaded into an
-# empty database), CUPS with the ticket printer queues, then fastcgi-mono-server4 and nginx on 127.0.0.1.
+# empty database), CUPS with the ticket printer queues, the outside-services stand-in, then
+# fastcgi-mono-server4 and nginx on 127.0.0.1.
 # Every process started here has its pid in $KTV_RUN; scripts/stop.sh stops them by those pids.
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
@@ -18,6 +19,7 @@ wait_port() { for _ in $(seq 1 120); do (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev
 
 bash "$ROOT/scripts/db-start.sh"
 bash "$ROOT/scripts/printers.sh"
+bash "$ROOT/scripts/outside-start.sh"
 
 if ! running fastcgi; then
   (cd "$SITE" && exec fastcgi-mono-server4 --applications=/:"$SITE" --socket=tcp:127.0.0.1:"$FCGI" \

@@ -14,4 +14,5 @@ mariadb --defaults-file="$KTV_RUN/mariadb.cnf" -uroot -e "DROP DATABASE IF EXIST
 KTV_DB_NAME=ktvtest bash scripts/db-start.sh
 bash scripts/printers.sh
 bash scripts/ftp-start.sh
+bash scripts/outside-start.sh
 dotnet test ktv.slnx --no-build

@@ -76,6 +76,16 @@ namespace cylerel.galbezo.webservice
 
 
         /// <summary>
+        /// 微信接口地址：appSettings 的 WECHAT_API_URL 设置时替换其中的 https://api.weixin.qq.com
+        /// </summary>
+        private static readonly string ApiHost = System.Configuration.ConfigurationSettings.AppSettings["WECHAT_API_URL"];
+
+        public static string ApiUrl(string url)
+        {
+            return ApiHost.IsEmptyOrNull() ? url : url.Replace("https://api.weixin.qq.com", ApiHost);
+        }
+
+        /// <summary>
         /// The constructor may make a network call and write to the database whenever the cached
         /// token has expired.
         /// </summary>
@@ -100,7 +110,7 @@ namespace cylerel.galbezo.webservice
                 var oDate = token.TS;
                 if (oDate.AddSeconds(token.ParaName.ToInt32() - 200) > DateTime.Now) return token.ParaValue;
             }
-            string getAccessTokenUrl = string.Format(GetAccessTokenApi, _AppID, _AppSecret);
+            string getAccessTokenUrl = ApiUrl(string.Format(GetAccessTokenApi, _AppID, _AppSecret));
             result = HttpPostData(getAccessTokenUrl, "");
             var ser = new System.Web.Script.Serialization.JavaScriptSerializer();
             // An error reply has no access_token key, and the indexer below would then throw
@@ -131,7 +141,7 @@ namespace cylerel.galbezo.webservice
         public string GetTemplate(string templateID)
         {
             var result = "";
-            string getAccessTokenUrl = string.Format(GetTemplateApi, _AccessToken);
+            string getAccessTokenUrl = ApiUrl(string.Format(GetTemplateApi, _AccessToken));
 
             result = HttpPostData(getAccessTokenUrl, "");
 
@@ -148,7 +158,7 @@ namespace cylerel.galbezo.webservice
         public string SendTemplateMsg(string templateID, string openID, string url, string sendData)
         {
             var result = "";
-            string getAccessTokenUrl = string.Format(SendMessageApi, _AccessToken);
+            string getAccessTokenUrl = ApiUrl(string.Format(SendMessageApi, _AccessToken));
 
             result = HttpPostData(getAccessTokenUrl, sendData);
             return result;
