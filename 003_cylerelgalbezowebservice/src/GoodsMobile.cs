@@ -22,7 +22,7 @@ namespace cylerel.galbezo.webservice
             }
             ID = goods.ID;
             GoodsName = goods.GoodsName;
-            GoodsTypeName = goods.GoodsType.TypeName;
+            GoodsTypeName = goods.GoodsType == null ? "" : goods.GoodsType.TypeName;
             Unit = goods.Unit;
             Price = goods.Price;
             Remarks = goods.Remarks;

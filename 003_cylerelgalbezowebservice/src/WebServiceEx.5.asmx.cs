@@ -65,7 +65,7 @@ namespace cylerel.galbezo.webservice
             }
             OpGoodsEx[] pList = RoomGoods_Load(room, new ClientInfo() { IPAddr = "移动设备", User = "", ClientPort = 80 });
             
-            OpGoodsEx[] goodslst = pList.Where(item => item.IsClear == false).ToArrayEx();
+            OpGoodsEx[] goodslst = pList == null ? null : pList.Where(item => item.IsClear == false).ToArrayEx();
 
             string strJson = ToJsonEx(new GoodsMobile().Convert(goodslst));
             return strJson;
@@ -86,7 +86,7 @@ namespace cylerel.galbezo.webservice
             }
             OpGoodsEx[] pList = RoomGoods_MemberLoad(room, new ClientInfo() { IPAddr = "移动设备", User = "", ClientPort = 80 });
 
-            OpGoodsEx[] goodslst = pList.Where(item => item.IsClear == false).ToArrayEx();
+            OpGoodsEx[] goodslst = pList == null ? null : pList.Where(item => item.IsClear == false).ToArrayEx();
 
             string strJson = ToJsonEx(new GoodsMobile().Convert(goodslst));
             return strJson;
@@ -110,7 +110,7 @@ namespace cylerel.galbezo.webservice
             user.Load("UserNo");
             OpGoodsEx[] pList = UserPresentGoodsRange_Load(user, room,new ClientInfo() { IPAddr = "移动设备", User =user.EmpName, ClientPort = 80 });
 
-            OpGoodsEx[] goodslst = pList.Where(item => item.IsClear == false).ToArrayEx();
+            OpGoodsEx[] goodslst = pList == null ? null : pList.Where(item => item.IsClear == false).ToArrayEx();
 
             string strJson = ToJsonEx(new GoodsMobile().Convert(goodslst));
             return strJson;

@@ -217,7 +217,7 @@ namespace cylerel.galbezo.webservice
             {
                 string appid = new SystemParam().GetParaByCode("txtWeChatID").ParaValue;
                 string secret = new SystemParam().GetParaByCode("txtWeChatSecret").ParaValue;
-                string url = "https://api.weixin.qq.com/sns/oauth2/access_token?appid=" + appid + "&secret=" + secret + "&code=" + code + "&grant_type=authorization_code";
+                string url = WeChat.ApiUrl("https://api.weixin.qq.com/sns/oauth2/access_token?appid=" + appid + "&secret=" + secret + "&code=" + code + "&grant_type=authorization_code");
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 HttpWebResponse response;
                 try
@@ -417,9 +417,9 @@ namespace cylerel.galbezo.webservice
                     if (item.GoodsCount == 0)//如果json中数量为0的跳过
                         continue;
                     order.GoodsID = item.ID;
-                    if (order.Exist(new string[] { "OpCode", "GoodsID" }))
+                    if (order.Exist(new string[] { "OpCode", "GoodsID", "PackNo" }))
                     {
-                        order.Load(new string[] { "OpCode", "GoodsID" });
+                        order.Load(new string[] { "OpCode", "GoodsID", "PackNo" });
                         order.GoodsCount = order.GoodsCount + item.GoodsCount;
                         order.MarkEdited();
                     }

@@ -59,9 +59,9 @@ namespace cylerel.galbezo.webservice
                     cusOrder.InputCard = submitData.cardNo;
                     cusOrder.PackNo = 0; //普通商品直接填0即是
                     cusOrder.GoodsID = goodsInfo.ID;
-                    if(cusOrder.Exist("OpCode","GoodsID"))
+                    if(cusOrder.Exist("OpCode","GoodsID","PackNo"))
                     {
-                        cusOrder.Load("OpCode", "GoodsID");
+                        cusOrder.Load("OpCode", "GoodsID", "PackNo");
                         cusOrder.MarkEdited();
                     }
                     else
@@ -127,6 +127,7 @@ namespace cylerel.galbezo.webservice
                 customerOrder.GroupName = item.GroupName;
                 customerOrder.IsFixed = item.IsFixed;
                 customerOrder.Remarks = item.Remarks;
+                customerOrder.MarkAdded();
                 arrDetails.Add(customerOrder);
             }
             return arrDetails.ToArrayEx();
@@ -156,7 +157,7 @@ namespace cylerel.galbezo.webservice
                             goodsmain.GoodsName = goodsObj.GoodsName;
                             goodsmain.GoodsCount = order.GoodsCount;
                             goodsmain.Price = order.Price;
-                            goodsmain.GoodsTypeName = goodsObj.GoodsType.TypeName;
+                            goodsmain.GoodsTypeName = goodsObj.GoodsType == null ? "" : goodsObj.GoodsType.TypeName;
                             goodsmain.Unit = goodsObj.Unit;
                             OpOrderCustomerEx[] arrDetails = arrCustomer.Where(item => item.PackNo == goodsmain.ID).ToArrayEx();
                             if (arrDetails != null && arrDetails.Count()>0)

@@ -267,7 +267,7 @@ namespace cylerel.galbezo.webservice
         {
             SyUserRightsEx rights_c = new SyUserRightsEx();
             rights_c.UserID = user.ID;
-            SyUserRightsEx[] userRights = rights_c.LoadAll("UserID");
+            SyUserRightsEx[] userRights = rights_c.LoadAll("UserID") ?? new SyUserRightsEx[0];
             OpReservationEx reservation = new OpReservationEx();
             reservation.OpCode = room.RoomOpCode;
             reservation.RoomID = room.ID;
