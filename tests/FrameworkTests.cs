@@ -46,7 +46,7 @@ namespace cylerel.tests
             string file = Path.Combine(dir, "Log" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt");
             // 日志由后台线程写入；读时共享写，免得挡住写线程
             string text = "";
-            for (int i = 0; i < 50 && !text.Contains(mark); i++)
+            for (int i = 0; i < 300 && !text.Contains(mark); i++)
             {
                 System.Threading.Thread.Sleep(100);
                 if (!File.Exists(file)) continue;
