@@ -37,7 +37,7 @@ namespace cylerel.tests
             card.CurrentAmount = charge + present; card.CurrentChargeAmount = card.TotalChargeAmount = charge;
             card.CurrentPresentAmount = card.TotalPresentAmount = present;
             var member = new MbMemberEx { MemberName = "会员" + card.CardNo, Telephone = Phone(), SmsEnabled = true, CreateTime = DateTime.Now };
-            Assert.Equal("", ws.Member_Add(member, card, "现金", "王经理", client));
+            Assert.Equal("", ws.Member_Add(member, card, "现金|" + charge, "王经理", client));
             var mc = new MbMemberCardEx { CardID = card.ID };
             mc.Load("CardID");
             return mc;
@@ -108,7 +108,7 @@ namespace cylerel.tests
             var mc = NewMember(type, 0, 0);
             var card = mc.Card;
 
-            Assert.Equal("", ws.Card_Charge(card, "现金", 500, present, "王经理", client));
+            Assert.Equal("", ws.Card_Charge(card, "现金|500", 500, present, "王经理", client));
             card = Reload(card);
             Assert.Equal(new[] { 600m, 500m, 100m, 500m, 100m, 50m, 50m }, new[] { card.CurrentAmount, card.CurrentChargeAmount, card.CurrentPresentAmount,
                 card.TotalChargeAmount, card.TotalPresentAmount, card.CurrentScore, card.TotalPresentScore });
@@ -183,7 +183,7 @@ namespace cylerel.tests
             Assert.Equal(20, Reload(plain).CurrentScore);
             Assert.Equal(50, Reload(special).CurrentScore);
 
-            Assert.Equal("", ws.Card_Charge(plain, "现金", 100, null, "", client));
+            Assert.Equal("", ws.Card_Charge(plain, "现金|100", 100, null, "", client));
             var card = Reload(plain);
             Assert.Equal(new[] { 100m, 100m, 0m, 20m }, new[] { card.CurrentAmount, card.CurrentChargeAmount, card.CurrentPresentAmount, card.CurrentScore });
         }
