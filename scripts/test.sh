@@ -9,6 +9,7 @@ dotnet build ktv.slnx -nologo
 started=""
 [ -f "$KTV_RUN/sqlserver.pid" ] && kill -0 "$(cat "$KTV_RUN/sqlserver.pid")" 2>/dev/null || started=1
 [ -n "$started" ] && trap 'bash scripts/stop.sh >/dev/null 2>&1' EXIT
+rm -rf "$KTV_RUN/log-tests"
 bash scripts/db-start.sh >/dev/null
 mariadb --defaults-file="$KTV_RUN/mariadb.cnf" -uroot -e "DROP DATABASE IF EXISTS ktvtest"
 KTV_DB_NAME=ktvtest bash scripts/db-start.sh

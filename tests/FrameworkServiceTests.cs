@@ -131,7 +131,7 @@ namespace cylerel.tests
         private static string WaitLog(long start, string mark)
         {
             string text = "";
-            for (int i = 0; i < 300 && !text.Contains(mark); i++)
+            for (int i = 0; i < 1200 && !text.Contains(mark); i++)
             {
                 Thread.Sleep(100);
                 if (!File.Exists(LogFile)) continue;

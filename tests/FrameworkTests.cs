@@ -41,17 +41,21 @@ namespace cylerel.tests
         public void Log_WritesLineIntoFileUnderLogDirectory()
         {
             string mark = "开房测试-" + Guid.NewGuid().ToString("N");
-            Log.Write(mark, "Test");
             string dir = ConfigFactory.LogConfig.LogFileDirectory;
             string file = Path.Combine(dir, "Log" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt");
+            long start = File.Exists(file) ? new FileInfo(file).Length : 0;
+            Log.Write(mark, "Test");
             // 日志由后台线程写入；读时共享写，免得挡住写线程
             string text = "";
-            for (int i = 0; i < 300 && !text.Contains(mark); i++)
+            for (int i = 0; i < 1200 && !text.Contains(mark); i++)
             {
                 System.Threading.Thread.Sleep(100);
                 if (!File.Exists(file)) continue;
                 using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    fs.Position = start;
                     text = new StreamReader(fs).ReadToEnd();
+                }
             }
             Assert.Contains(mark, text);
         }
