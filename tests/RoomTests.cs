@@ -359,7 +359,7 @@ namespace cylerel.tests
             Assert.Equal(exchange, ws.Room_ExChange(NewRoom(state), new RmRoomEx(), duty, client) != "原房间状态错误，无法换房");
             Assert.Equal(mergeFrom, ws.Room_Merge(NewRoom(state), new RmRoomEx { RoomName = "X", RoomStateID = (int)EnumRoomState.消费 }, duty, client) != "原房间状态错误，无法并房");
             Assert.Equal(mergeInto, ws.Room_Merge(NewRoom(), NewRoom(state), duty, client) != "目标房间状态错误，无法并房");
-            var res = Add(new OpReservationEx { RoomID = NewRoom(state).ID, ReservationTime = DateTime.Now, CreateTime = DateTime.Now, UpdateTime = DateTime.Now });
+            var res = Add(new OpReservationEx { RoomID = NewRoom(state).ID, ReservationUser = "张经理", ReservationTime = DateTime.Now, CreateTime = DateTime.Now, UpdateTime = DateTime.Now });
             Assert.Equal(cancel, ws.Room_Cancel(res, client) != "房间状态错误，无法取消订房");
             Assert.Equal(continueConsume, ws.Room_ContinueConsume(NewRoom(state), client) != "房间状态错误，无法继续消费");
         }
