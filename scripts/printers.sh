@@ -1,7 +1,9 @@
 #!/usr/bin/env bash
-# Stand-in for the ticket printers: cupsd with a cups-pdf queue (each job lands as a PDF in ~/PDF of
-# the user that prints) for every printer name the data uses (baProduceSite.ComputerName), and the
-# default queue KTV-Default. Run again after adding produce sites to add their queues.
+# Stand-in for the ticket printers: cupsd with a cups-pdf queue for every printer name the data uses
+# (baProduceSite.ComputerName in database $KTV_DB_NAME, default ktv), and the default queue KTV-Default.
+# Run again after adding produce sites to add their queues. Each job lands as a PDF in ~/PDF of the
+# user that prints (home from passwd; root: /root/PDF), named Untitled___1__enable-job_<CUPS job id>.pdf
+# (Mono's PostScript has no document title), so a ticket is found by its text (pdftotext) or job id.
 # 001's print classes make Windows Forms print dialogs, which need an X display: Xvfb on $DISPLAY.
 set -euo pipefail
 RUN=${KTV_RUN:-/tmp/ktv-run}
@@ -21,7 +23,7 @@ for _ in $(seq 1 60); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
 
 queues="KTV-Default"
 if [ -f "$RUN/mariadb.cnf" ]; then
-  queues="$queues $(mariadb --defaults-file="$RUN/mariadb.cnf" -uroot -N -B ktv \
+  queues="$queues $(mariadb --defaults-file="$RUN/mariadb.cnf" -uroot -N -B "${KTV_DB_NAME:-ktv}" \
     -e "select distinct ComputerName from baProduceSite where ComputerName is not null and ComputerName<>''" 2>/dev/null || true)"
 fi
 for q in $queues; do

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -172,8 +171,9 @@ namespace cylerel.tests
                     File.Copy(dll, Path.Combine(site, "bin", Path.GetFileName(dll)));
                 }
                 File.Copy(Path.Combine(src, "WebServiceEx.asmx"), Path.Combine(site, "WebServiceEx.asmx"));
-                var settings = ConfigurationManager.AppSettings;
-                string appSettings = "<appSettings>" + string.Concat(settings.AllKeys.Select(k => "<add key=\"" + k + "\" value=\"" + settings[k] + "\" />")) + "</appSettings>";
+                // 测试库的 appSettings 取自测试的配置文件（本进程的 AppSettings 在 System.Web 启动后可能被清空）
+                string appSettings = Regex.Match(File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile),
+                    "<appSettings>.*</appSettings>", RegexOptions.Singleline).Value;
                 File.WriteAllText(Path.Combine(site, "Web.config"),
                     Regex.Replace(File.ReadAllText(Path.Combine(src, "Web.config")), "<appSettings>.*</appSettings>", appSettings, RegexOptions.Singleline));
                 return (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", site);

@@ -398,9 +398,9 @@ namespace cylerel.galbezo.print
                 for (int j = 0; j < _ListContexts.Count; j++)
                 {
                     PtItemEx t = _ListContexts[j];
-                    // When a detail has an OrderSerialNumber, the sequence-number column is
-                    // skipped for that line.
-                    if (!dataItem.OrderSerialNumber.IsEmptyOrNull() && t.Field == "序号") continue;
+                    // A detail without an OrderSerialNumber (an item of a set meal) leaves the
+                    // sequence-number column blank.
+                    if (dataItem.OrderSerialNumber.IsEmptyOrNull() && t.Field == "序号") continue;
                     string text = GetDataValue(t, dataItem, xuhao);
 
                     Font font = GetFont(t);
@@ -428,8 +428,8 @@ namespace cylerel.galbezo.print
                 }
 
                 _YPoint += strHeight;
-                // xuhao only advances past lines that carry an OrderSerialNumber. Lines without
-                // one print the same number again.
+                // xuhao only advances past lines that carry an OrderSerialNumber, so the numbers
+                // stay consecutive.
                 if (!dataItem.OrderSerialNumber.IsEmptyOrNull())
                     xuhao++;
             }

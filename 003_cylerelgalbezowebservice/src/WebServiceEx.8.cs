@@ -113,7 +113,7 @@ namespace cylerel.galbezo.webservice
             // 查询打印机
             System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
             string[] r_2 = new string[r_1.Count];
-            r_1.CopyTo(r_2, 0);
+            for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
             return r_2;
         }
 
@@ -122,7 +122,7 @@ namespace cylerel.galbezo.webservice
         {
             System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
             string[] r_2 = new string[r_1.Count];
-            r_1.CopyTo(r_2, 0);
+            for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
             return r_2;
         }
 
