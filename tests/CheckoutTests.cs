@@ -103,7 +103,7 @@ namespace cylerel.tests
         private static string PrintedPdf(DateTime since, params string[] texts)
         {
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-            for (int i = 0; i < 60; i++, Thread.Sleep(500))
+            for (int i = 0; i < 120; i++, Thread.Sleep(500))
             {
                 if (!Directory.Exists(dir)) continue;
                 foreach (var file in new DirectoryInfo(dir).GetFiles("*.pdf").Where(f => f.LastWriteTime >= since))

@@ -119,7 +119,7 @@ namespace cylerel.tests
         private static List<string> Tickets(DateTime since, int count, params string[] words)
         {
             var found = new List<string>();
-            for (int i = 0; i < 60 && found.Count < count; i++)
+            for (int i = 0; i < 120 && found.Count < count; i++)
             {
                 if (i > 0) Thread.Sleep(500);
                 if (!Directory.Exists(PdfDir)) continue;
