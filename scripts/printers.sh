@@ -19,7 +19,7 @@ if ! running cupsd; then
   /usr/sbin/cupsd -f >"$RUN/cupsd.log" 2>&1 &
   echo $! > "$RUN/cupsd.pid"
 fi
-for _ in $(seq 1 60); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
+for _ in $(seq 1 60); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.5; done
 
 queues="KTV-Default"
 if [ -f "$RUN/mariadb.cnf" ]; then
