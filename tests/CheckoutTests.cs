@@ -97,26 +97,6 @@ namespace cylerel.tests
 
         private static OpPosDetailEx[] Lines(OpPosEx pos) => new OpPosDetailEx { PosID = pos.ID }.LoadAll("PosID") ?? new OpPosDetailEx[0];
 
-        /// <summary>
-        /// 等待打印出的 PDF（cups-pdf 放在当前用户的 ~/PDF）中出现指定文字
-        /// </summary>
-        private static string PrintedPdf(DateTime since, params string[] texts)
-        {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-            for (int i = 0; i < 120; i++, Thread.Sleep(500))
-            {
-                if (!Directory.Exists(dir)) continue;
-                foreach (var file in new DirectoryInfo(dir).GetFiles("*.pdf").Where(f => f.LastWriteTime >= since))
-                {
-                    var p = Process.Start(new ProcessStartInfo("pdftotext", "\"" + file.FullName + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
-                    string text = p.StandardOutput.ReadToEnd();
-                    p.WaitForExit();
-                    if (texts.All(text.Contains)) return text;
-                }
-            }
-            return null;
-        }
-
         private void SetParam(string code, string value)
         {
             var p = new SystemParam().GetParaByCode(code);
@@ -165,8 +145,8 @@ namespace cylerel.tests
             Assert.Equal(1, detail.PrintCount);
             Assert.False(string.IsNullOrEmpty(detail.ProduceSerialNumber));
             Assert.Equal((int)EnumRoomState.消费, Load(room).RoomStateID);
-            Assert.NotNull(PrintedPdf(since, "出品单", "厨房" + uid));
-            Assert.NotNull(PrintedPdf(since, "收款单", room.RoomName));
+            Assert.NotEmpty(PrintedTickets.Wait(since, 1, "出品单", "厨房" + uid));
+            Assert.NotEmpty(PrintedTickets.Wait(since, 1, "收款单", room.RoomName));
         }
 
         [Fact]
@@ -358,7 +338,7 @@ namespace cylerel.tests
                 Assert.Equal(0, Load(room).RoomOpenTimes);
                 Assert.StartsWith("营业日期:" + balanceDate, new SmsLogingEx { Telphone = phone }.LoadAll("Telphone").Single().Sms);
                 // 出品汇总单：每个出品点一张
-                Assert.NotNull(PrintedPdf(since, "出品汇总单", "厨房" + uid));
+                Assert.NotEmpty(PrintedTickets.Wait(since, 1, "出品汇总单", "厨房" + uid));
 
                 // 营业日期改为今天，流水号从 0001 重新开始
                 Assert.Equal(today, new SyConfigEx().LoadBalanceDate());

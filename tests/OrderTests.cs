@@ -108,45 +108,6 @@ namespace cylerel.tests
 
         #endregion
 
-        #region 出品单(PDF)
-
-        private static readonly string PdfDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-        private static readonly Dictionary<string, string> pdfTexts = new Dictionary<string, string>();
-
-        /// <summary>
-        /// 等到 since 之后打出、含全部文字的单据达到 count 张(最多30秒)，返回找到的单据文字
-        /// </summary>
-        private static List<string> Tickets(DateTime since, int count, params string[] words)
-        {
-            var found = new List<string>();
-            for (int i = 0; i < 120 && found.Count < count; i++)
-            {
-                if (i > 0) Thread.Sleep(500);
-                if (!Directory.Exists(PdfDir)) continue;
-                found = Directory.GetFiles(PdfDir, "*.pdf").Where(f => File.GetLastWriteTime(f) >= since)
-                    .Select(PdfText).Where(t => words.All(t.Contains)).ToList();
-            }
-            return found;
-        }
-
-        private static string PdfText(string file)
-        {
-            lock (pdfTexts)
-            {
-                string text;
-                if (pdfTexts.TryGetValue(file, out text)) return text;
-                var p = Process.Start(new ProcessStartInfo("pdftotext", "\"" + file + "\" -")
-                    { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 });
-                text = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                //未写完的文件取不到文字，下次再读
-                if (text.Trim().Length > 0) pdfTexts[file] = text;
-                return text;
-            }
-        }
-
-        #endregion
-
         #region 菜单和赠送范围
 
         [Fact]
@@ -225,9 +186,9 @@ namespace cylerel.tests
             //库存从出品点的仓库扣
             Assert.Equal(96m, Scalar("select StockQuantity from stStock where ID = " + s.Stock.ID));
 
-            Assert.Equal(2, Tickets(since, 2, "出品单", beer.ProduceSerialNumber).Count);
-            Assert.Single(Tickets(since, 1, "出品单", gift.ProduceSerialNumber));
-            Assert.Single(Tickets(since, 1, "收款单", s.Main.ProduceSiteName, s.Key));
+            Assert.Equal(2, PrintedTickets.Wait(since, 2, "出品单", beer.ProduceSerialNumber).Count);
+            Assert.Single(PrintedTickets.Wait(since, 1, "出品单", gift.ProduceSerialNumber));
+            Assert.Single(PrintedTickets.Wait(since, 1, "收款单", s.Main.ProduceSiteName, s.Key));
         }
 
         [Fact]
@@ -334,7 +295,7 @@ namespace cylerel.tests
             var line = Lines(s).Single();
             Assert.Equal(new[] { s.Dish.ID, 2 }, new[] { line.GoodsID, line.GoodsCount });
             Assert.Equal(100m, Scalar("select StockQuantity from stStock where ID = " + s.Stock.ID));    //退回的啤酒回库
-            Assert.Single(Tickets(since, 1, "出品换单", line.ProduceSerialNumber));
+            Assert.Single(PrintedTickets.Wait(since, 1, "出品换单", line.ProduceSerialNumber));
 
             line.Price = 20;
             line.SubTotal = 40;
@@ -346,7 +307,7 @@ namespace cylerel.tests
             Assert.Equal("", ws.Order_Replace(main, new[] { Line(s.Beer, 3, 12, 1) }, s.Emp, client));
             Assert.Equal(DBNull.Value, Scalar("select PosID from opOrders where ID = " + Lines(s).Last().OrderID));
             Assert.Equal(97m, Scalar("select StockQuantity from stStock where ID = " + s.Stock.ID));
-            Assert.Equal(2, Tickets(since, 2, "出品单", Lines(s).Last().ProduceSerialNumber).Count);
+            Assert.Equal(2, PrintedTickets.Wait(since, 2, "出品单", Lines(s).Last().ProduceSerialNumber).Count);
         }
 
         #endregion
@@ -388,12 +349,12 @@ namespace cylerel.tests
 
             Assert.Equal("", ws.Produce_PrintOrder(details, details[0].ProduceSerialNumber, null, client));
             Assert.Equal(2, Lines(s).Single().PrintCount);
-            Assert.Single(Tickets(since, 1, "出品单", details[0].ProduceSerialNumber));
+            Assert.Single(PrintedTickets.Wait(since, 1, "出品单", details[0].ProduceSerialNumber));
 
             //没有流水号打总单，不计打印次数
             Assert.Equal("", ws.Produce_PrintOrder(Lines(s), "", s.Main, client));
             Assert.Equal(2, Lines(s).Single().PrintCount);
-            Assert.Single(Tickets(since, 1, "收款单", s.Main.ProduceSiteName));
+            Assert.Single(PrintedTickets.Wait(since, 1, "收款单", s.Main.ProduceSiteName));
         }
 
         [Fact]

@@ -35,8 +35,8 @@ namespace cylerel.tests
             DateTime start = DateTime.Now;
             new ProduceCancelPrint(details, "QX" + tag, site).Print();
 
-            string text;
-            string pdf = WaitPdf("QX" + tag, start, out text);
+            string pdf = PrintedTickets.Wait(start.AddSeconds(-2), 1, "QX" + tag).First();
+            string text = PrintedTickets.Text(pdf);
             Assert.Contains("V" + tag, text);
             Assert.Contains("赵六", text);
             Assert.Equal("KTV-Kitchen", QueueOf(pdf));
@@ -55,8 +55,7 @@ namespace cylerel.tests
             DateTime start = DateTime.Now;
             new ProduceCancelPrint(details, "QX" + tag, site).Print();
 
-            string text;
-            string pdf = WaitPdf("QX" + tag, start, out text);
+            string pdf = PrintedTickets.Wait(start.AddSeconds(-2), 1, "QX" + tag).First();
             Assert.Equal(new PrinterSettings().PrinterName, QueueOf(pdf));
         }
 
@@ -79,27 +78,6 @@ namespace cylerel.tests
             site = new BaProduceSiteEx { ProduceSiteName = "厨房" + tag, ComputerName = computerName, PrintCopy = 1, IsEnabled = true };
             site.MarkAdded(); site.Save();
             return new[] { detail };
-        }
-
-        /// <summary>
-        /// 等 cups-pdf 写出含 key 的 PDF（最多 60 秒）；别人的打印任务也落在同一目录，按内容找
-        /// </summary>
-        private static string WaitPdf(string key, DateTime since, out string text)
-        {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-            for (int i = 0; i < 120; i++)
-            {
-                if (Directory.Exists(dir))
-                {
-                    foreach (var f in new DirectoryInfo(dir).GetFiles("*.pdf").Where(f => f.LastWriteTime >= since.AddSeconds(-2)))
-                    {
-                        text = Run("pdftotext", "\"" + f.FullName + "\" -", null);
-                        if (text.Contains(key)) return f.FullName;
-                    }
-                }
-                Thread.Sleep(500);
-            }
-            throw new TimeoutException("60 秒内没有含 " + key + " 的 PDF: " + dir);
         }
 
         /// <summary>
