@@ -357,6 +357,37 @@ namespace cylerel.tests
             Assert.Single(PrintedTickets.Wait(since, 1, "收款单", s.Main.ProduceSiteName));
         }
 
+        /// <summary>
+        /// 两个请求同时补打出品单：一次只打一张（打印锁），两张都打出
+        /// </summary>
+        [Fact]
+        public void ProducePrint_TwoAtOnce_BothPrint()
+        {
+            Shop[] shops = { NewShop(), NewShop() };
+            var serials = new List<string>();
+            foreach (var s in shops)
+            {
+                Open(s);
+                Assert.Equal("", Order(s, Line(s.Dish, 1, 33, 1)));
+                serials.Add(Lines(s).Single().ProduceSerialNumber);
+                Assert.Single(PrintedTickets.Wait(DateTime.Now.AddSeconds(-10), 1, "出品单", serials.Last()));
+            }
+            DateTime since = DateTime.Now;
+            var start = new Barrier(shops.Length);
+            var results = new string[shops.Length];
+            var threads = shops.Select((s, i) => new Thread(() =>
+            {
+                var details = ws.LoadOrderDetail_ByOpCode(s.Room, client);
+                start.SignalAndWait();
+                results[i] = new WebServiceEx().Produce_PrintOrder(details, details[0].ProduceSerialNumber, null, client);
+            })).ToList();
+            threads.ForEach(t => t.Start());
+            threads.ForEach(t => t.Join());
+            Assert.Equal(new[] { "", "" }, results);
+            Assert.Equal(new[] { 2, 2 }, shops.Select(s => Lines(s).Single().PrintCount));
+            Assert.All(serials, n => Assert.Single(PrintedTickets.Wait(since, 1, "出品单", n)));
+        }
+
         [Fact]
         public void DishRunner_CheckSendAndCancel()
         {

@@ -91,7 +91,7 @@ namespace cylerel.galbezo.webservice
                         g.Where(item => !item.IsCanceled && !item.ProduceSerialNumber.IsEmptyOrNull()).Sum(item => item.GoodsCount).ToString(),
                         g.Where(item => item.IsCanceled).Sum(item => item.GoodsCount).ToString() }).ToList();
 
-                    new PrintProduceSum(lst, produceSite).Print();
+                    lock (PrintLock.SyncRoot) new PrintProduceSum(lst, produceSite).Print();
                 }
                 catch (Exception ex)
                 {

@@ -274,8 +274,11 @@ namespace cylerel.galbezo.webservice
                 OpOrderDetailEx[] oos = new OpOrderDetailEx[] { detail1,detail };
 
 
-                ProduceChangePrint print = new ProduceChangePrint(oos, detail.ProduceSerialNumber,FContinueOrder.ProductSite);
-                print.Print();
+                lock (PrintLock.SyncRoot)
+                {
+                    ProduceChangePrint print = new ProduceChangePrint(oos, detail.ProduceSerialNumber,FContinueOrder.ProductSite);
+                    print.Print();
+                }
 
                 //更新库存
                 List<OpOrderDetailEx> details = new List<OpOrderDetailEx>();

@@ -275,6 +275,7 @@ namespace cylerel.galbezo.webservice
                     }
                     else
                     {
+                        lock (PrintLock.SyncRoot)
                         for (int i = 0; i < produceSite.PrintCopy; i++)
                         {
                             if (produceSerialNumber.IsEmptyOrNull())

@@ -21,8 +21,11 @@ namespace cylerel.galbezo.webservice
                     keep.IsStocked = true;
                     keep.Update("IsStocked");
                 }
-                cylerel.galbezo.print.PrintBeerPick print = new cylerel.galbezo.print.PrintBeerPick(pick);
-                print.Print();
+                lock (cylerel.galbezo.print.PrintLock.SyncRoot)
+                {
+                    cylerel.galbezo.print.PrintBeerPick print = new cylerel.galbezo.print.PrintBeerPick(pick);
+                    print.Print();
+                }
                 Log.Write(client.User + "取酒,存酒单号:" + keep.KeepNo);
                 return pick;
             }

@@ -111,19 +111,25 @@ namespace cylerel.galbezo.webservice
         public string[] PrintersOnServer_LoadAll(ClientInfo client)
         {
             // 查询打印机
-            System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
-            string[] r_2 = new string[r_1.Count];
-            for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
-            return r_2;
+            lock (cylerel.galbezo.print.PrintLock.SyncRoot)
+            {
+                System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
+                string[] r_2 = new string[r_1.Count];
+                for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
+                return r_2;
+            }
         }
 
         [System.Web.Services.WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string[] PrintersOnServer_LoadAllTest(string test)
         {
-            System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
-            string[] r_2 = new string[r_1.Count];
-            for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
-            return r_2;
+            lock (cylerel.galbezo.print.PrintLock.SyncRoot)
+            {
+                System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
+                string[] r_2 = new string[r_1.Count];
+                for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
+                return r_2;
+            }
         }
 
 
