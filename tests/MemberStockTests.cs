@@ -275,6 +275,9 @@ namespace cylerel.tests
             Assert.Equal(10, Qty(store.ID, cola.ID));
             cola = Reload(cola);
             Assert.Equal(new[] { 2m, 10m, 2m }, new[] { cola.CostPrice, cola.TotalPurchaseNum, cola.LastPurchasePrice });
+            // 成本价按库存单位：每箱 96、每箱 24 瓶，每瓶 4
+            beer = Reload(beer);
+            Assert.Equal(new[] { 4m, 48m, 96m }, new[] { beer.CostPrice, beer.TotalPurchaseNum, beer.LastPurchasePrice });
 
             var rows = ws.StockIn_Query(DateTime.Today, DateTime.Today, client).Where(r => r.StockID == store.ID).ToArray();
             Assert.Equal(2, rows.Length);
@@ -300,6 +303,15 @@ namespace cylerel.tests
             Assert.Equal("", ws.StGoods_CostpriceUpdate(new StStockIEx { GoodsID = cola.ID, Price = 3, StockInType = "采购入库" }, 10, client));
             cola = Reload(cola);
             Assert.Equal(new[] { 2.5m, 20m, 3m }, new[] { cola.CostPrice, cola.TotalPurchaseNum, cola.LastPurchasePrice });
+        }
+
+        [Fact]
+        public void StoreReport_NoIssues_BalanceIsPurchases()
+        {
+            var store = Store();
+            var hops = Add(new StGoodsEx { GoodsName = "啤酒花" + Uid(), Unit = "克", GoodsTypeID = Add(new StGoodsTypeEx { TypeName = "原料" + Uid(), IsEnabled = true }).ID });
+            Assert.Equal("", ws.StockIn_Add(new[] { In(store, hops, "克", 5, 10) }, client));
+            Assert.Equal(10m, ws.RptStore_GetAll(DateTime.Today, DateTime.Today, store).Single().结余数量);
         }
 
         [Fact]

@@ -124,7 +124,7 @@ namespace cylerel.tests
         }
 
         /// <summary>
-        /// V1：领班订房，开房后订房人改为订房员工；点 3 啤酒 + 1 果盘（消费 110，服务费 6，应收 116），员工赠送 1 果盘，现金 65 + 会员卡 50 收 115。
+        /// V1：领班订房，开房后订房人改为订房员工；点 3 啤酒 + 1 果盘（消费 110，服务费 6，应收 116），员工赠送 2 果盘，现金 65 + 会员卡 50 收 115。
         /// V2：自来客点 2 啤酒 + 1 果盘，取消果盘（应收 44），签单 30 + 记账 14，记账部分以现金还清。
         /// 会员卡开卡实收 500 赠 100，充值 200，收银扣 50（先扣赠送），退款 10 回赠送余额。存 6 瓶啤酒取 2。麦芽采购 24、回收 2、领料出库 6
         /// </summary>
@@ -142,7 +142,7 @@ namespace cylerel.tests
             Assert.Equal("", ws.Card_Charge(card, cash.PayModeName + "|200", 200, null, emp.EmpName, client));
 
             Order(r1, emp, null, L(beer, 3), L(fruit, 1));
-            Order(r1, emp, "员工赠送", L(fruit, 1));
+            Order(r1, emp, "员工赠送", L(fruit, 2));
             var pos1 = Pos(r1, 115, "", L(cash, 65m), L(cardPay, 50m));
             Assert.Equal("", ws.Card_ReturnMoney(card, 10, 0, 10, emp.EmpName, "退单", client));
 
@@ -238,27 +238,27 @@ namespace cylerel.tests
         public void Sales_Gifts_Cancel_Commission()
         {
             Func<DateTime, IEnumerable<string>> order = t => Rows(ws.RptOrder_GetAll(t, t, null, null, null), x => x.房台, x => new object[] { x.房台, x.员工, x.菜品, x.数量, x.金额小计, x.成本, x.是否赠送 });
-            Assert.Equal(new[] { "V1|订房|啤酒|3|60|24|买", "V1|订房|果盘|1|50|15|买", "V1|订房|果盘|1|50|15|送", "V2|自来客|啤酒|2|40|16|买" }, order(closed).Where(s => !s.StartsWith("V4") && !s.StartsWith("V5")));
+            Assert.Equal(new[] { "V1|订房|啤酒|3|60|24|买", "V1|订房|果盘|1|50|15|买", "V1|订房|果盘|2|100|30|送", "V2|自来客|啤酒|2|40|16|买" }, order(closed).Where(s => !s.StartsWith("V4") && !s.StartsWith("V5")));
             Assert.Equal(new[] { "V4|领班|可乐|1|10|3|送", "V4|领班|可乐|4|40|12|买", "V5|自来客|可乐|1|10|3|买" }, order(open).Where(s => s.StartsWith("V4") || s.StartsWith("V5")));
             Assert.Equal(new[] { "V1|3|24", "V2|2|16" }, Rows(ws.RptOrder_GetOne(closed, closed, d.beer.GoodsName), x => x.房台, x => new object[] { x.房台, x.数量, x.成本 }));
 
-            // 菜品汇总：买、送、出品；销售：成本、销售、赠送合计；原料：啤酒 5 瓶 × 2 克，可乐 6 瓶（含送）× 1 升
+            // 菜品汇总：买、送、出品；销售：成本、销售、赠送合计（成本是整行的成本）；原料：啤酒 5 瓶 × 2 克，可乐 6 瓶（含送）× 1 升
             Func<DateTime, IEnumerable<string>> sum = t => Rows(ws.RptOrderSum_GetAll(t, t, null, null, null), x => x.菜品, x => new object[] { x.菜品, x.买, x.单买, x.送, x.出品总计 });
             Func<DateTime, IEnumerable<string>> sell = t => Rows(ws.RptOrderSell_GetAll(t, t, null, null, null), x => x.菜品, x => new object[] { x.菜品, x.买, x.送, x.成本合计, x.销售合计, x.赠送合计 });
             Func<DateTime, IEnumerable<string>> bom = t => Rows(ws.RptGoodsBomSum_GetAll(t, t, null, null, null), x => x.菜品, x => new object[] { x.出品点, x.菜品, x.数量, x.单位 });
-            Assert.Equal(new[] { "啤酒|5|5|0|5", "果盘|1|1|1|2" }, sum(closed).Where(s => !s.StartsWith("可乐")));
+            Assert.Equal(new[] { "啤酒|5|5|0|5", "果盘|1|1|2|3" }, sum(closed).Where(s => !s.StartsWith("可乐")));
             Assert.Equal(new[] { "可乐|5|5|1|6" }, sum(open).Where(s => s.StartsWith("可乐")));
-            Assert.Equal(new[] { "啤酒|5|0|40|100|0", "果盘|1|1|30|50|50" }, sell(closed).Where(s => !s.StartsWith("可乐")));
+            Assert.Equal(new[] { "啤酒|5|0|40|100|0", "果盘|1|2|45|50|100" }, sell(closed).Where(s => !s.StartsWith("可乐")));
             Assert.Equal(new[] { "可乐|5|1|18|50|10" }, sell(open).Where(s => s.StartsWith("可乐")));
             Assert.Equal(new[] { "吧台|麦芽|10|克" }, bom(closed).Where(s => s.Contains("麦芽")));
             Assert.Equal(new[] { "吧台|糖浆|6|升" }, bom(open).Where(s => s.Contains("糖浆")));
 
-            Assert.Equal(new[] { "V1|订房|营销|员工赠送|果盘|1|50|15|15" }, Rows(ws.RptPresent_GetAll(closed, closed, null, null, null), x => x.房台,
+            Assert.Equal(new[] { "V1|订房|营销|员工赠送|果盘|2|100|15|30" }, Rows(ws.RptPresent_GetAll(closed, closed, null, null, null), x => x.房台,
                 x => new object[] { x.房台, x.赠送人, x.部门, x.赠送方式, x.菜品, x.数量, x.金额小计, x.成本价, x.成本小计 }).Where(s => s.StartsWith("V1")));
             Assert.Equal(new[] { "V4|领班|超送|可乐|1|10" }, Rows(ws.RptPresent_GetAll(open, open, null, null, null), x => x.房台,
                 x => new object[] { x.房台, x.赠送人, x.赠送方式, x.菜品, x.数量, x.金额小计 }).Where(s => s.StartsWith("V4")));
             Func<DateTime, IEnumerable<string>> presentSum = t => Rows(ws.RptPresentSum_GetAll(t, t, null, null, null), x => x.菜品, x => new object[] { x.菜品, x.数量, x.金额小计, x.成本合计 });
-            Assert.Equal(new[] { "果盘|1|50|15" }, presentSum(closed).Where(s => s.StartsWith("果盘")));
+            Assert.Equal(new[] { "果盘|2|100|30" }, presentSum(closed).Where(s => s.StartsWith("果盘")));
             Assert.Equal(new[] { "可乐|1|10|3" }, presentSum(open).Where(s => s.StartsWith("可乐")));
             Assert.Equal(new[] { "V2|果盘|1|50|admin" }, Rows(ws.RptOrderCancel_GetAll(closed, closed, null, null, null), x => x.房台, x => new object[] { x.房台, x.菜品, x.数量, x.金额小计, x.取消人 }));
 
@@ -272,9 +272,9 @@ namespace cylerel.tests
         {
             Assert.Equal(new[] { "V1|后结|会员卡|50||C", "V1|后结|现金|65||", "V2|后结|签单|30|订房|", "V2|后结|记账|14|订房|" },
                 Rows(ws.RptPos_GetAll(closed, closed, null, null, null), x => x.房台, x => new object[] { x.房台, x.结账方式, x.付款方式, x.金额, x.经办人, x.会员卡号 }));
-            // 毛利润 = 实收 - 成本（V1：24 × 3 + 15 + 15；V2：16 × 2）；记账还款单不对应开房
-            Assert.Equal(new[] { "V1|110|       100%|6|116|1|115|现金:65,会员卡:50,|营业收入|13", "V2|0||0|14|0|14|现金:14,|记账还款|0",
-                "V2|40|       100%|4|44|0|44|签单:30,记账:14,|营业收入|12" }, Rows(ws.RptBill_GetAll(closed, closed, null, null, null), x => x.房台,
+            // 毛利润 = 实收 - 成本（V1：24 + 15 + 30；V2：16）；记账还款单不对应开房
+            Assert.Equal(new[] { "V1|110|       100%|6|116|1|115|现金:65,会员卡:50,|营业收入|46", "V2|0||0|14|0|14|现金:14,|记账还款|0",
+                "V2|40|       100%|4|44|0|44|签单:30,记账:14,|营业收入|28" }, Rows(ws.RptBill_GetAll(closed, closed, null, null, null), x => x.房台,
                 x => new object[] { x.房台, x.消费金额, x.折扣率, x.服务费, x.应收金额, x.抹零, x.实收金额, x.付款方式, x.收入类别, x.毛利润 }));
             Assert.Equal(new[] { "V2|44|签单:30,记账:14,|订房|是" }, Rows(ws.RptBillJizhang_GetAll(closed, closed, null, null, null), x => x.房台, x => new object[] { x.房台, x.实收金额, x.付款摘要, x.担保人, x.是否还款 }));
             Assert.Equal(new[] { "订房|44" }, Rows(ws.RptBillQiandan_GetAll(closed, closed, null, null, null), x => x.签单人, x => new object[] { x.签单人, x.签单金额 }));
@@ -284,7 +284,7 @@ namespace cylerel.tests
             // 收款汇总：各段按付款方式，实收只算实收方式（现金 65 + 还款 14 + 开卡 500 + 充值 200）
             Assert.Equal(new[] { "会员卡|50", "现金|14", "现金|200", "现金|500", "现金|65", "现金|779", "签单|30", "记账|14" },
                 Rows(ws.RptBillSum_GetAll(closed, closed, null, null, null), x => x.类别, x => new object[] { x.类别, x.金额 }));
-            Assert.Equal(new[] { 159m, 14m, 700m, 500m, 200m, 779m, 50m, 50m }, new[] { "营业收入合计", "记账还款合计", "会员卡收入合计", "会员开卡", "会员充值", "实收金额合计", "赠送合计", "员工赠送" }
+            Assert.Equal(new[] { 159m, 14m, 700m, 500m, 200m, 779m, 100m, 100m }, new[] { "营业收入合计", "记账还款合计", "会员卡收入合计", "会员开卡", "会员充值", "实收金额合计", "赠送合计", "员工赠送" }
                 .Select(k => Delta(k)[0]));
         }
 
@@ -293,7 +293,7 @@ namespace cylerel.tests
         {
             Func<DateTime, SyEmployeeEx, IEnumerable<string>> res = (t, e) => Rows(ws.RptReservation_GetAll(t, t, null, e, null), x => x.房号, x => new object[] { x.房号, x.员工, x.部门,
                 x.消费金额, x.房台最大赠送额, x.应收金额, x.实收金额, x.服务费, x.抹零, x.付款方式, x.会员卡赠, x.订房提成, x.员工赠送, x.超送 });
-            Assert.Equal(new[] { "V1|订房|营销|110|11|116|115|6|1|现金:65.00,会员卡:50.00,|50|60|50|0" }, res(closed, d.emp));
+            Assert.Equal(new[] { "V1|订房|营销|110|11|116|115|6|1|现金:65.00,会员卡:50.00,|50|60|100|0" }, res(closed, d.emp));
             Assert.Equal(new[] { "V4|领班|营销|40|4|44|44|4|0|现金:44.00,|0|40|0|10" }, res(open, d.emp2));
             Func<DateTime, IEnumerable<string>> sum = t => Rows(ws.RptReservationSum_GetAll(t, t, null, null, null), x => x.员工, x => new object[] { x.部门, x.员工, x.订房次数, x.开房次数, x.实收金额, x.抹零合计, x.订房提成 });
             Assert.Equal(new[] { "营销|订房|1|1|115|1|60" }, sum(closed).Where(s => s.Contains("订房|")));
@@ -311,8 +311,8 @@ namespace cylerel.tests
                 x => new object[] { x.卡类型, x.会员名, x.卡号, x.电话, x.当前余额, x.当前充值余额, x.当前赠送余额, x.累计充值额, x.累计赠送额, x.累计消费额, x.状态 }));
             // 按卡号取行：删掉的卡留下的事件可能挂在重用的卡 ID 上
             string no = d.card.CardNo;
-            Assert.Equal(new[] { "会员充值|200|0|200|0||800", "会员开卡|500|100|600|0||600", "会员扣款|0|0|0|50|V1消费扣款|750", "会员退款|0|0|0|-10|退单|760" },
-                Rows(ws.RptMemberCardUse_GetAll(closed, closed, "", no), x => x.卡号, x => new object[] { x.事件, x.实收金额, x.赠送金额, x.充值金额, x.扣款金额, x.操作原因, x.当前余额 }));
+            Assert.Equal(new[] { "会员充值|200|0|200|0||800|0", "会员开卡|500|100|600|0||600|0", "会员扣款|0|0|0|50|V1消费扣款|750|50", "会员退款|0|0|0|-10|退单|760|40" },
+                Rows(ws.RptMemberCardUse_GetAll(closed, closed, "", no), x => x.卡号, x => new object[] { x.事件, x.实收金额, x.赠送金额, x.充值金额, x.扣款金额, x.操作原因, x.当前余额, x.累计消费额 }));
             Assert.Equal(new[] { "金卡|会员|C|200|0|200|现金|200|订房", "金卡|会员|C|500|100|600|现金|500|订房" }, Rows(ws.RptMemberCardCharge_GetAll(closed, closed, "", no), x => x.卡号,
                 x => new object[] { x.卡类型, x.会员名, x.卡号, x.实收金额, x.赠送金额, x.充值金额, x.收款方式, x.责任人 }));
             // 消费：收银扣款先扣赠送；退款记负数
@@ -340,10 +340,10 @@ namespace cylerel.tests
         [Fact]
         public void ManagerViews()
         {
-            // 营业结束：订房 1 次（V1），开房 2 次；订房收款 115，总收款 115 + 44 + 还款 14；员工赠送 50
+            // 营业结束：订房 1 次（V1），开房 2 次；订房收款 115，总收款 115 + 44 + 还款 14；员工赠送 100
             // 新营业日：订房 1 次（V4），开房 2 次；收款 44；超送 10
             var keys = new[] { "订房次数", "订房开房次数", "订房金额", "订房总金额", "开房次数", "赠送方式员工赠送", "赠送方式超送", "赠送额", "收款额" };
-            Assert.Equal(new[] { 1m, 1, 2, 2, 115, 44, 173, 44, 2, 2, 50, 0, 0, 10, 50, 10, 173, 44 }, keys.SelectMany(k => Delta(k)));
+            Assert.Equal(new[] { 1m, 1, 2, 2, 115, 44, 173, 44, 2, 2, 100, 0, 0, 10, 100, 10, 173, 44 }, keys.SelectMany(k => Delta(k)));
             // 当前营业日总览：V5 在消费，V4 已收银；已收 44，未买单 10；自来客 1；消费 40 + 10；超送 10
             var overview = new[] { "RoomOpen", "RoomOpenTotal", "RoomPosed", "PosedAmount", "PosedRoomAmount", "PosingAmount", "ReserTimes", "OpenRoomTimes", "ZilaikeRoomTimes",
                 "ConsumeAmount", "PresentAmount", "SuperPresentAmount", "TotalAmount", "SumServiceAmount" };
@@ -353,7 +353,7 @@ namespace cylerel.tests
             Assert.Contains("\"CurrentBill\":[{\"PayName\":\"" + d.cash.PayModeName + "\",\"Amount\":44.00}]", json);
 
             Assert.Equal(new[] { "订房|115", "领班|44" }, Rows(ws.Manage_ReserEmpAmountView(closed, open, "", d.client), x => x.ReservationUser, x => new object[] { x.ReservationUser, x.ReserAmount }));
-            Assert.Equal(new[] { "订房|50", "领班|10" }, Rows(ws.Manage_PrtEmpView(closed, open, "", d.client), x => x.OrderUserName, x => new object[] { x.OrderUserName, x.Amount }));
+            Assert.Equal(new[] { "订房|100", "领班|10" }, Rows(ws.Manage_PrtEmpView(closed, open, "", d.client), x => x.OrderUserName, x => new object[] { x.OrderUserName, x.Amount }));
             // 菜品金额与数量：结账的与当前的分行（V5 未买单的可乐也算）
             Assert.Equal(new[] { "可乐|50", "啤酒|100", "果盘|50" }, Rows(ws.Manage_OrderAmtView(closed, open, "", d.client), x => x.GoodsName, x => new object[] { x.GoodsName, x.Amount }));
             Assert.Equal(new[] { "可乐|5", "啤酒|5", "果盘|1" }, Rows(ws.Manage_OrderNumView(closed, open, "", d.client), x => x.GoodsName, x => new object[] { x.GoodsName, x.Num }));

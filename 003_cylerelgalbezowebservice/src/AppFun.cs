@@ -114,7 +114,7 @@ namespace cylerel.galbezo.webservice {
             openroom.PresentRemarks = preSentWays;
             foreach (RoomOrder item in orders) {
                 // Cost is counted for every order, gifts included, before the gift branch.
-                _CostAmount += item.CostPrice * item.GoodsCount;//成本金额
+                _CostAmount += item.CostPrice;//成本金额(明细的成本已是整行成本)
                 if (item.IsPresent) {
                     /**
                      * 判断 赠送 ，是否 只能 员工赠送

@@ -120,6 +120,7 @@ FROM dbo.mbMemberCard mc
             value.Append("当前赠送余额：" + card.CurrentPresentAmount + "；");
             value.Append("累计充值：" + card.TotalChargeAmount + "；");
             value.Append("累计赠送：" + card.TotalPresentAmount + "；");
+            value.Append("累计消费：" + (card.TotalChargeAmount + card.TotalPresentAmount - card.CurrentAmount) + "；");
             value.Append("当前积分：" + card.CurrentScore + "；");
             value.Append("累计积分：" + card.TotalScore + "；");
             value.Append("累计赠送积分：" + card.TotalPresentScore);

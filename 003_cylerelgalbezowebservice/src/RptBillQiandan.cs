@@ -159,7 +159,7 @@ namespace cylerel.galbezo.webservice
              // drops out. The employee is matched by creator name here, but by ID in
              // GetAllCurDate.
              string strProc = "SELECT res.ReservationUser 订房人,dep.DeparmentName 部门,d.OrderUserName 赠送人,d.PresentWay 赠送方式,r.RoomName 房台,g.GoodsName 菜品,d.GoodsCount 数量,g.Unit 单位, "
-                            + "d.Price 单价,d.SubTotal 金额小计,d.CostPrice 成本价,d.CostPrice*d.GoodsCount 成本小计, d.OrderTime 赠送时间 "
+                            + "d.Price 单价,d.SubTotal 金额小计,d.CostPrice/d.GoodsCount 成本价,d.CostPrice 成本小计, d.OrderTime 赠送时间 "
                             + "FROM dbo.opOrderDetail d "
                             + "INNER JOIN dbo.opOrders a ON d.OrderID = a.ID "
                             + "INNER JOIN dbo.opReservation res ON a.OpCode = res.OpCode "
@@ -203,7 +203,7 @@ namespace cylerel.galbezo.webservice
          public RptPresent[] GetAllCurDate(DateTime start, DateTime end)
          {
              string strProc = "SELECT res.ReservationUser 订房人,dep.DeparmentName 部门,d.OrderUserName 赠送人,d.PresentWay 赠送方式,r.RoomName 房台,g.GoodsName 菜品,d.GoodsCount 数量,g.Unit 单位, "
-                            + "d.Price 单价,d.SubTotal 金额小计,d.CostPrice 成本价,d.CostPrice*d.GoodsCount 成本小计, d.OrderTime 赠送时间 "
+                            + "d.Price 单价,d.SubTotal 金额小计,d.CostPrice/d.GoodsCount 成本价,d.CostPrice 成本小计, d.OrderTime 赠送时间 "
                             + "FROM dbo.opOrderDetail d "
                             + "INNER JOIN dbo.opOrders a ON d.OrderID = a.ID "
                             + "INNER JOIN dbo.opReservation res ON a.OpCode = res.OpCode "

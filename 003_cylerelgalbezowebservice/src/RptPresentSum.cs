@@ -7,8 +7,8 @@ using cylerel.galbezo.webservice;
 namespace cylerel.galbezo.webservice
 {
     /// <summary>
-    /// This sums complimentary dishes (IsPresent = 1) per category, dish and unit, with cost taken
-    /// as CostPrice × GoodsCount. For example, 3 dishes at cost 12 give 36.
+    /// This sums complimentary dishes (IsPresent = 1) per category, dish and unit. CostPrice already
+    /// holds the cost of the whole line, so 3 dishes at cost 12 give 36.
     /// </summary>
     [Serializable]
     public class RptPresentSum : cylerel.dal.ReadOnlyDataObject<RptPresentSum>
@@ -30,7 +30,7 @@ namespace cylerel.galbezo.webservice
 
             // The cost column is aliased 成本小计 while the field is 成本合计. This is harmless only
             // because the reader below maps by column position, not by name.
-            string strProc = "SELECT t.TypeName 类别, g.GoodsName 菜品,SUM(d.GoodsCount) 数量, g.Unit 单位,SUM(d.SubTotal) 金额小计,SUM(d.CostPrice * d.GoodsCount) 成本小计 "
+            string strProc = "SELECT t.TypeName 类别, g.GoodsName 菜品,SUM(d.GoodsCount) 数量, g.Unit 单位,SUM(d.SubTotal) 金额小计,SUM(d.CostPrice) 成本小计 "
                            + "FROM dbo.opOrderDetail d "
                            + "INNER JOIN dbo.opOrders a ON d.OrderID = a.ID "
                            + " INNER JOIN dbo.opGoods g ON d.GoodsID = g.ID "

@@ -37,7 +37,7 @@ namespace cylerel.galbezo.webservice
             string strStart = start.ToString("yyyy-MM-dd");
             string strEnd = end.ToString("yyyy-MM-dd");
             // The subtotal is cost × current stock, e.g. 12.5 × 4 = 50. Only purchase receipts and
-            // requisition issues are counted.
+            // requisition issues are counted; no issues count as 0.
             string sql = "SELECT so.StockName 库房,gt.TypeName 货品分类, sg.GoodsName 货品,sg.Unit 单位,sk.StockQuantity 数量,sg.CostPrice 进货价格"
                          + ",sg.CostPrice*sk.StockQuantity 小计, "
                          + " (SELECT SUM(a.Qty) FROM dbo.stStockI a WHERE a.GoodsID = sk.GoodsID AND a.StockInType = '采购入库' AND a.StockID = sk.StoreID"
@@ -45,7 +45,7 @@ namespace cylerel.galbezo.webservice
                          + " (SELECT SUM(a.Qty) FROM dbo.stStockO a WHERE a.GoodsID = sk.GoodsID AND a.StockOutType = '领料出库' AND a.SrcStockID = sk.StoreID"
                          + " AND a.StockOutDate BETWEEN '"+strStart+"' AND '"+strEnd+"') 出库数量,"
                          + " ((SELECT SUM(a.Qty) FROM dbo.stStockI a WHERE a.GoodsID = sk.GoodsID AND a.StockInType = '采购入库' AND a.StockID = sk.StoreID AND a.StockInDate <='"+strEnd+"') "
-                         + " -(SELECT SUM(b.Qty) FROM dbo.stStockO b WHERE b.GoodsID = sk.GoodsID AND b.StockOutType = '领料出库' AND b.SrcStockID = sk.StoreID AND b.StockOutDate <='"+strEnd+"')) 结余数量"
+                         + " -ISNULL((SELECT SUM(b.Qty) FROM dbo.stStockO b WHERE b.GoodsID = sk.GoodsID AND b.StockOutType = '领料出库' AND b.SrcStockID = sk.StoreID AND b.StockOutDate <='"+strEnd+"'),0)) 结余数量"
                          + " FROM dbo.stStock sk INNER JOIN dbo.stStore so ON sk.StoreID = so.ID INNER JOIN dbo.stGoods sg ON sk.GoodsID = sg.ID"
                          +" INNER JOIN dbo.stGoodsType gt ON sg.GoodsTypeID = gt.ID";
             if (store != null)

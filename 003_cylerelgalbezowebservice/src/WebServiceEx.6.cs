@@ -134,9 +134,11 @@ namespace cylerel.galbezo.webservice
         goods.ID = si.GoodsID;
         goods.Load();
         decimal sellprice = 0;
+        // 采购单位的单价折成库存单位的单价
+        decimal unitPrice = si.Unit == goods.PurchaseUnit && !StringExtend.IsEmptyOrNull(goods.PurchaseUnit) ? si.Price / goods.PurchaseUnitCount : si.Price;
         if (goods.TotalPurchaseNum + stockNum > 0)
         {
-          sellprice = (goods.TotalPurchaseNum * goods.CostPrice + si.Price * stockNum) / (goods.TotalPurchaseNum + stockNum);
+          sellprice = (goods.TotalPurchaseNum * goods.CostPrice + unitPrice * stockNum) / (goods.TotalPurchaseNum + stockNum);
         }
         decimal totalnum = goods.TotalPurchaseNum + stockNum;
         goods.CostPrice = sellprice;
