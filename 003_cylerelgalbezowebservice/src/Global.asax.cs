@@ -13,7 +13,8 @@ namespace cylerel.galbezo.webservice
 
         protected void Application_Start(object sender, EventArgs e)
         {
-            
+            // 服务没有消息循环:打印类创建的 WinForms 控件不得在请求线程上留下同步上下文
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         protected void Session_Start(object sender, EventArgs e)
