@@ -123,13 +123,7 @@ namespace cylerel.galbezo.webservice
         [System.Web.Services.WebMethod(TransactionOption = System.EnterpriseServices.TransactionOption.Disabled)]
         public string[] PrintersOnServer_LoadAllTest(string test)
         {
-            lock (cylerel.galbezo.print.PrintLock.SyncRoot)
-            {
-                System.Drawing.Printing.PrinterSettings.StringCollection r_1 = System.Drawing.Printing.PrinterSettings.InstalledPrinters;
-                string[] r_2 = new string[r_1.Count];
-                for (int i = 0; i < r_1.Count; i++) r_2[i] = r_1[i]; // Mono 未实现 StringCollection.CopyTo
-                return r_2;
-            }
+            return PrintersOnServer_LoadAll(null);
         }
 
 
