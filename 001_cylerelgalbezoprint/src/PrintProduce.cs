@@ -209,8 +209,10 @@ namespace cylerel.galbezo.print
             Margins margins = margin == 0 ? printDoc.PrinterSettings.DefaultPageSettings.Margins : new Margins(MM2Atom(margin), MM2Atom(margin), MM2Atom(_Paper.SpaceTop), MM2Atom(_Paper.SpaceBottom));
             printDoc.DefaultPageSettings.Margins = margins;
             printDoc.DocumentName = "出品单" + this._ProduceSerialNumber;
-            // The handlers are added on every call. Calling Print or Preview more than once on the
-            // same instance would attach them again, so each page would be drawn twice.
+            // The handlers are detached before they are added, so calling Print or Preview more
+            // than once on the same instance keeps a single handler of each kind.
+            printDoc.PrintPage -= new PrintPageEventHandler(OnPrintPage);
+            printDoc.BeginPrint -= printDoc_BeginPrint;
             printDoc.PrintPage += new PrintPageEventHandler(OnPrintPage);
             printDoc.BeginPrint += printDoc_BeginPrint;
 
