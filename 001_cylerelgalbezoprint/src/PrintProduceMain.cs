@@ -211,8 +211,10 @@ namespace cylerel.galbezo.print
             printDoc.DefaultPageSettings.Margins = printMargins;
             printDoc.DocumentName = "收款单" + _Order.ID;
 
-            // The handlers are attached on every Print call. Calling Print or Preview twice on one
-            // instance therefore subscribes them twice, and each page pass draws twice.
+            // The handlers are detached and attached again on every Print call, so calling Print or
+            // Preview more than once on one instance keeps each handler subscribed only once.
+            this.printDoc.PrintPage -= new PrintPageEventHandler(OnPrintPage);
+            this.printDoc.BeginPrint -= new PrintEventHandler(printDoc_BeginPrint);
             this.printDoc.PrintPage += new PrintPageEventHandler(OnPrintPage);
             this.printDoc.BeginPrint += new PrintEventHandler(printDoc_BeginPrint);
 
