@@ -112,8 +112,10 @@ namespace cylerel.galbezo.print
 
             //设置将要打印的文件名称
             printDoc.DocumentName = "出品汇总单";
-            // These handlers are added on every call, so calling Print or Preview twice on one
-            // instance runs each handler twice per event.
+            // The handlers are detached before they are added, so calling Print or Preview more
+            // than once on one instance runs each handler once per event.
+            printDoc.PrintPage -= new PrintPageEventHandler(this.OnPrintPage);
+            printDoc.BeginPrint -= new PrintEventHandler(this.printDoc_BeginPrint);
             printDoc.PrintPage += new PrintPageEventHandler(this.OnPrintPage);//在打印每页时会引发打印事件。
             printDoc.BeginPrint += new PrintEventHandler(this.printDoc_BeginPrint);
 
@@ -212,8 +214,8 @@ namespace cylerel.galbezo.print
             _YPoint = 0;
             System.Drawing.Graphics grfx = ppea.Graphics;
             this.DrawPrintGraphic(grfx);
-            // _PrintEnded is set only when DrawContext has emptied the queue and reached
-            // DrawBottom. It is cleared here so the next pass starts over.
+            // _PrintEnded is set only when DrawContext reaches DrawBottom. It is cleared here
+            // so the next pass starts over.
             if (_PrintEnded)
             {
                 ppea.HasMorePages = false;
@@ -298,10 +300,12 @@ namespace cylerel.galbezo.print
         /// <param name="grfx"></param>
         private void DrawContext(Graphics grfx)
         {
-            // With no content columns the bottom is never drawn and _PrintEnded stays false, so
-            // OnPrintPage keeps asking for more pages.
+            // With no content columns only the bottom is drawn, and the page is the last one.
             if (_ListContexts == null || _ListContexts.Count == 0)
+            {
+                this.DrawBottom(grfx);
                 return;
+            }
 
             //输出标题
             _YPoint += MM2Atom(_Paper.ContextRowHeight * 0.5F);
