@@ -193,11 +193,12 @@ namespace cylerel.galbezo.print
             {
                 response = (HttpWebResponse)ex.Response;
                 // Same rule as above: on an HTTP error the status name is returned, and a failure
-                // with no response throws on null.
-                strResult = "" + response.StatusCode;
+                // with no response returns the name of the exception status.
+                strResult = response != null ? "" + response.StatusCode : "" + ex.Status;
             }
 
-            response.Close();
+            if (response != null)
+                response.Close();
             request.Abort();
 
             return strResult;
