@@ -183,11 +183,13 @@ namespace cylerel.galbezo.print
             //设置文档名称
             printDoc.DocumentName = "出品换单" + _ProduceSerialNumber;
 
-            // Handlers are attached on every call, so calling Print or Preview twice on one
-            // instance draws each page once for every attached handler.
+            // Handlers are detached before being attached again, so each handler is attached once
+            // however often Print or Preview is called on one instance.
+            printDoc.PrintPage -= new PrintPageEventHandler(OnPrintPage);
             printDoc.PrintPage += new PrintPageEventHandler(OnPrintPage);
             // BeginPrint resets _YPoint to 0, so each print or preview pass starts laying out from
             // the top again.
+            printDoc.BeginPrint -= new PrintEventHandler(printDoc_BeginPrint);
             printDoc.BeginPrint += new PrintEventHandler(printDoc_BeginPrint);
 
             if (!isPrint)
