@@ -47,8 +47,11 @@ namespace cylerel.cache
 		/// </summary>
 		public void Reset()
 		{
-			mCacheInfo.Clear();
-            mCacheStorage.Clear();
+			lock(mCacheInfo.SyncRoot)
+			{
+				mCacheInfo.Clear();
+				mCacheStorage.Clear();
+			}
 
 		}
 
@@ -187,8 +190,11 @@ namespace cylerel.cache
 		/// <param name="key"></param>
 		public virtual void Remove(string key)
 		{			
-            mCacheInfo .Remove(key);
-            mCacheStorage.Remove(key);
+            lock(mCacheInfo.SyncRoot)
+            {
+                mCacheInfo .Remove(key);
+                mCacheStorage.Remove(key);
+            }
 		}
 
 		/// <summary>
