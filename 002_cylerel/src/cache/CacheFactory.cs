@@ -88,16 +88,19 @@ namespace cylerel.cache
         }
 
         /// <summary>
-        /// Reset does not take sLock and leaves the SQL caches untouched.
+        /// Reset takes sLock and leaves the SQL caches untouched.
         /// </summary>
         public static void Reset()
         {
             DefaultCache.Reset();
-            foreach (Cache cache in mCacheCollection.Values)
+            lock (sLock)
             {
-                cache.Reset();
+                foreach (Cache cache in mCacheCollection.Values)
+                {
+                    cache.Reset();
+                }
+                mCacheCollection.Clear();
             }
-            mCacheCollection.Clear();
         }
         #region 私有属性
         /// <summary>
