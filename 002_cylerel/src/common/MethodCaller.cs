@@ -29,6 +29,7 @@ namespace cylerel.common
             // The flags include non-public members, so private methods can be invoked; a missing
             // name makes GetMethod return null and Invoke then fails.
             MethodInfo methodSetSecret = GetMethod(obj.GetType(), name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod);
+            if (methodSetSecret == null) return obj.GetType().InvokeMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod, null, obj, parameters);
             return methodSetSecret.Invoke(obj, parameters);
         }
 
@@ -43,7 +44,9 @@ namespace cylerel.common
             Cache cache = CacheFactory.GetCustomCache(_sCacheTypeKey);
             if (cache.Contain(key)) return cache[key] as MethodInfo;
 
-            MethodInfo m = objectType.GetMethod(name, bindingFlags);
+            MethodInfo m;
+            try { m = objectType.GetMethod(name, bindingFlags); }
+            catch (AmbiguousMatchException) { return null; }
 
             // Misses are not cached and are looked up again on each call.
             if (m == null) return null;
