@@ -145,10 +145,10 @@ namespace cylerel.common
             }
 
             //分离正整数值和小数点后的数字部分
+            val = Math.Round(val, 2);
             posVal = Convert.ToInt64(val - (val % 1));
-            // The fraction is rounded to two places for jiao and fen only; the integer part is
-            // taken before rounding, so 1.999 gives a fraction of 1.00, and i becomes 10, which
-            // indexes past the digit table.
+            // The amount is rounded to two places before the integer part is taken, so 1.999
+            // becomes 2 with no jiao or fen.
             val2 = Math.Round((val % 1), 2);
 
             //处理小数点后面的数字：角和分
@@ -341,7 +341,8 @@ namespace cylerel.common
         public static string GetExceptionString(string s)
         {
             // Extracts the message text after the exception type name, up to the first newline or
-            // inner-exception marker; if the marker is missing, Remove receives -1 and throws.
+            // inner-exception marker; if the newline is missing, Remove receives -1 and throws,
+            // while a missing inner-exception marker returns the remaining text.
             string text;
             if (s.Contains("System.Exception:"))
             {
@@ -352,7 +353,8 @@ namespace cylerel.common
             else if (s.Contains("SoapException"))
             {
                 text = s.Substring(s.IndexOf("SoapException:") + 15);
-                return text.Remove(text.IndexOf("--->"));
+                int markIndex = text.IndexOf("--->");
+                return markIndex >= 0 ? text.Remove(markIndex) : text;
             }
 
             return s;
@@ -686,12 +688,12 @@ namespace cylerel.common
             string stud2 = currDateTime.ToString("HH:mm:ss");
             if (startTime.CompareTo(endTime) > 0)
             {
-                // In a wrapped range, a current time before the end means the end falls today;
-                // otherwise the previous day's date is used.
-                if (stud2.CompareTo(endTime) < 0)
-                    return BuildDateTime(currDateTime.Date, endTime);
+                // In a wrapped range, a current time after the start means the end falls on the
+                // next day; otherwise the end falls today.
+                if (stud2.CompareTo(startTime) > 0)
+                    return BuildDateTime(currDateTime.Add(TimeSpan.FromDays(1)), endTime);
                 else
-                    return BuildDateTime(currDateTime.Add(TimeSpan.FromDays(-1)), endTime);
+                    return BuildDateTime(currDateTime.Date, endTime);
             }
             else
             {
