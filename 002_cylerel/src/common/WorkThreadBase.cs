@@ -33,6 +33,7 @@ namespace cylerel.common
         }
         public virtual void Start()
         {
+            Reset();
             _Thread = new Thread(new ThreadStart(InsideDoWork));
             _Thread.Name = GetType().Name;
             _Thread.IsBackground = true;
