@@ -53,10 +53,15 @@ namespace cylerel.dal
             }
 
 
-            // This check runs outside the lock; a concurrent add can race with it.
-            if (sPool.ContainsKey(connectionString))
+            // The lookup runs under the lock so it cannot race with a concurrent add.
+            PoolObjectFactory existing;
+            lock (sLock)
             {
-                PoolObjectFactory fact = sPool[connectionString];
+                sPool.TryGetValue(connectionString, out existing);
+            }
+            if (existing != null)
+            {
+                PoolObjectFactory fact = existing;
                 conn = (IDbConnection)fact.CreateObject(connectionType, connectionString);
                 if (conn.State != ConnectionState.Open)
                     conn.Open();
@@ -65,12 +70,16 @@ namespace cylerel.dal
 
             lock (sLock)
             {
-                int max=ConfigFactory.DalConfig.ConnectionPoolMax;
-                bool limit=ConfigFactory.DalConfig.ConnectionPoolLimit;
-                PoolObjectFactory fact = new PoolObjectFactory(max, limit);
-                // Two threads missing the same key can both get here; the second Add throws for
-                // the duplicate key.
-                sPool.Add(connectionString, fact);
+                PoolObjectFactory fact;
+                // Two threads missing the same key can both get here; the second reuses the
+                // factory the first added.
+                if (!sPool.TryGetValue(connectionString, out fact))
+                {
+                    int max=ConfigFactory.DalConfig.ConnectionPoolMax;
+                    bool limit=ConfigFactory.DalConfig.ConnectionPoolLimit;
+                    fact = new PoolObjectFactory(max, limit);
+                    sPool.Add(connectionString, fact);
+                }
                 conn = (IDbConnection)fact.CreateObject(connectionType, connectionString);
                 if (conn.State != ConnectionState.Open)
                     conn.Open();
