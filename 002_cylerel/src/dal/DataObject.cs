@@ -66,7 +66,7 @@ namespace cylerel.dal
             {
                 return Const.STRING;
             }
-            else if (columnType == "Datetime")
+            else if (columnType == "DateTime" || columnType == "Datetime")
             {
                 return Const.DATETIME;
             }
