@@ -14,8 +14,8 @@ namespace cylerel.dal
         private string mConnectionString;
         private Type mConnectionType;
         /// <summary>
-        /// Keys are reader hash codes, values are the commands; entries are never removed, so the
-        /// table grows with every reader handed out.
+        /// Keys are reader hash codes, values are the commands; entries are removed when the
+        /// reader is passed to ReleaseDataReader.
         /// </summary>
         private Hashtable mBindReaderCommond = new Hashtable();      //绑定数据读取器与命令,以达到关闭数据读取器的同时关闭命名
 
@@ -436,6 +436,7 @@ namespace cylerel.dal
             {
                 // The command is closed before the reader.
                 IDbCommand cmd = (IDbCommand)mBindReaderCommond[dr.GetHashCode()];
+                mBindReaderCommond.Remove(dr.GetHashCode());
                 CloseCommand(cmd);
             }
             CloseDataReader(dr);
