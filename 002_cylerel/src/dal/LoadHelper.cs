@@ -79,6 +79,7 @@ namespace cylerel.dal
             }
             else if (Const.NUMERIC.Equals(strDataType))
             {
+                if (objColumnValue == null) return null;
                 return Convert.ToDouble(objColumnValue);
             }
             else if (Const.DATETIME.Equals(strDataType))
