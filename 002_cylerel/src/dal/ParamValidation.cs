@@ -18,6 +18,7 @@ namespace cylerel.dal
         {
             // Same two-pass rule as Utility.CheckParamValue: keywords are checked before and after
             // stripping, since removal can form a new keyword.
+            if (strValue == null) return "";
             ValidParamValue(strValue);
 
             return CleanInvalidChar(strValue);
