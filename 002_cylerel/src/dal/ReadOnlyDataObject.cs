@@ -231,7 +231,7 @@ namespace cylerel.dal
         public DateTime? LastTimeStampBySql()
         {
             object iCount = mdbHelper.ExcuteScalar(msqlHelper.GetLastTimeStamp());
-            if (iCount == null)
+            if (iCount == null || iCount == DBNull.Value)
                 return null;
             return Convert.ToDateTime(iCount);
         }
@@ -422,7 +422,7 @@ namespace cylerel.dal
             T[] array = null;
             int iLen = paras == null ? 0 : paras.Length;
 
-            string key = strStoredProcedureName;
+            string key = strStoredProcedureName + "_" + curPage + "_" + rowsPerPage + "_";
             // The cache key is the procedure name with the parameters joined without separators,
             // so ("a","bc") and ("ab","c") share a key.
             if (iLen > 0) { foreach (string para in paras) key += para.DropNullAndEmpty(); }
@@ -454,6 +454,8 @@ namespace cylerel.dal
 
                 dr = mdbHelper.ExcuteStoredProcedureReader(strStoredProcedureName + "Query", prammers);
                 LoadToArray(array, dr);                    //载入数据集
+                int iLoaded = Array.IndexOf(array, null);
+                if (iLoaded >= 0) Array.Resize(ref array, iLoaded);
 
                 mCacheManager.CacheSelectSql(key, array);		//设置缓存
                 return array;
