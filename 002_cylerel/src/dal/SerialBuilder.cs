@@ -72,9 +72,12 @@ namespace cylerel.dal
         /// </summary>
         public static void Reset()
         {
-            // Not locked here; when called outside NewID it can race with it.
-            sSerials.Clear();
-            sDateTime = DateTime.Now;
+            // Locked here; the lock is re-entrant, so NewID can call this while holding it.
+            lock (sLock)
+            {
+                sSerials.Clear();
+                sDateTime = DateTime.Now;
+            }
         }
 
         /// <summary>
@@ -83,7 +86,10 @@ namespace cylerel.dal
         public static void Reset(string tableName)
         {
             // The next NewID for this table reloads its seed from the database.
-            sSerials.Remove(tableName);
+            lock (sLock)
+            {
+                sSerials.Remove(tableName);
+            }
         }
     }
 }
