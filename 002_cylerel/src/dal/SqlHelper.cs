@@ -425,17 +425,17 @@ namespace cylerel.dal
             else if (Const.DATE.Equals(dataType))
             {
                 cmdParameter.DbType = DbType.Date;
-                cmdParameter.Value = Convert.ToDateTime(objRealValue).ToString("yyyy-MM-dd");
+                cmdParameter.Value = objRealValue is DBNull ? objRealValue : Convert.ToDateTime(objRealValue).ToString("yyyy-MM-dd");
             }
             else if (Const.TIME.Equals(dataType))
             {
                 cmdParameter.DbType = DbType.Time;
-                cmdParameter.Value = Convert.ToDateTime(objRealValue).ToString("HH:mm:ss");
+                cmdParameter.Value = objRealValue is DBNull ? objRealValue : Convert.ToDateTime(objRealValue).ToString("HH:mm:ss");
             }
             else if (Const.BINARY.Equals(dataType))
             {
                 cmdParameter.DbType = DbType.Binary;
-                cmdParameter.Value = (Byte[])objRealValue;
+                cmdParameter.Value = objRealValue is DBNull ? objRealValue : (Byte[])objRealValue;
             }
             else
             {
@@ -763,7 +763,7 @@ namespace cylerel.dal
         {
             FieldMap fm = GetFieldMap(strFieldName);
 
-            string strSql = "UPDATE " + mORMap.TableMap.TableName + " SET " + fm.FieldName + " = @" + fm.ColumnName + GetKeyWhere();
+            string strSql = "UPDATE " + mORMap.TableMap.TableName + " SET " + fm.ColumnName + " = @" + fm.ColumnName + GetKeyWhere();
 
             Log.WriteDebug(strSql);
             cmd.CommandText = strSql;
