@@ -239,6 +239,14 @@ namespace cylerel.dal
             if (intPID <= 0)
             {
                 string tmpTopLayerCode = "000000000001";
+                string strTopSql = "select max(" + mstrLayerCodeFieldName + ") from " + OrmTableName + " where len(rtrim(" + mstrLayerCodeFieldName + "))=" + mintLayerLength;
+                object topResult = mdbHelper.ExcuteScalar(strTopSql);
+                if (topResult != null && topResult.ToString().Trim() != "")
+                {
+                    int intTopNo = System.Convert.ToInt32(topResult.ToString().Trim()) + 1;
+                    if (intTopNo.ToString().Length > mintLayerLength) throw new Exception("超过最大节点数");
+                    tmpTopLayerCode = cPrefixLayerCode + intTopNo;
+                }
                 return tmpTopLayerCode.Substring(tmpTopLayerCode.Length - mintLayerLength);
             }
             else
@@ -260,6 +268,7 @@ namespace cylerel.dal
             {
                 #region newTopLayerCode
                 strLayerCode = LayerCodeByID(intPID) + tmpTopLayerCode.Substring(tmpTopLayerCode.Length - mintLayerLength);
+                if (strLayerCode.Length / mintLayerLength > mintMaxLayer) throw new Exception("超过最大层次：" + mintMaxLayer);
                 #endregion
             }
             else
@@ -268,6 +277,7 @@ namespace cylerel.dal
                 strLayerCode = result.ToString().Trim();
                 //取得最后mintLayerLength的数值加１,不够补上
                 int intNodeNo = System.Convert.ToInt32(strLayerCode.Substring(strLayerCode.Length - mintLayerLength)) + 1;    //得到节点的新编号
+                if (intNodeNo.ToString().Length > mintLayerLength) throw new Exception("超过最大节点数");
                 string strNodeNo = cPrefixLayerCode + intNodeNo;  //补0
                 strNodeNo = strNodeNo.Substring(strNodeNo.Length - mintLayerLength);                //取右边的mintLayerLength位
                 strLayerCode = strLayerCode.Substring(0, strLayerCode.Length - mintLayerLength) + strNodeNo;    //旧编号换新编号
