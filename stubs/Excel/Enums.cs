@@ -8,6 +8,11 @@ namespace Excel
         xlExclusive = 3
     }
 
+    public enum XlFileFormat
+    {
+        xlWorkbookNormal = -4143
+    }
+
     public enum XlHAlign
     {
         xlHAlignCenter = -4108

@@ -146,6 +146,10 @@ namespace Excel
         private int RowCount { get { return Row2 - Row1 + 1; } }
         private int ColCount { get { return Col2 - Col1 + 1; } }
 
+        /// <summary>1-based row and column of the range's top-left cell.</summary>
+        public int Row { get { return Row1; } }
+        public int Column { get { return Col1; } }
+
         public Range Cells { get { return new Range(_sheet, Row1, Col1, Row2, Col2, 0); } }
         public Range Rows { get { return new Range(_sheet, Row1, Col1, Row2, Col2, 1); } }
         public Range Columns { get { return new Range(_sheet, Row1, Col1, Row2, Col2, 2); } }

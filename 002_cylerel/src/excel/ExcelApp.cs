@@ -119,6 +119,20 @@ namespace cylerel.excel
             }
         }
 
+        private int LastRowIndex()
+        {
+            if (!IsCreateExcelApp) return 0;
+            Excel.Range rg = _ExcelCurrSheet.UsedRange;
+            return rg.Row + rg.Rows.Count - 1;
+        }
+
+        private int LastColIndex()
+        {
+            if (!IsCreateExcelApp) return 0;
+            Excel.Range rg = _ExcelCurrSheet.UsedRange;
+            return rg.Column + rg.Columns.Count - 1;
+        }
+
         /// <summary>
         /// 打开一个现有的EXCEL文档
         /// </summary>
@@ -168,11 +182,11 @@ namespace cylerel.excel
         /// </summary>
         public virtual string[] ReadRow(int rowIndex)
         {
-            // Row range is checked against Rows; the column index is not checked, and ReadCell
+            // Row range is checked against the last used row; the column index is not checked, and ReadCell
             // returns null for an empty cell.
-            if (rowIndex <= 0 || rowIndex > Rows) throw new Exception("无效的参数值：rowIndex");
+            if (rowIndex <= 0 || rowIndex > LastRowIndex()) throw new Exception("无效的参数值：rowIndex");
 
-            int cols = Cols;
+            int cols = LastColIndex();
             string[] datas = new string[cols];
             for (int i = 1; i <= cols; ++i)
             {
@@ -187,8 +201,8 @@ namespace cylerel.excel
         /// </summary>
         public virtual string[,] ReadRows(int rowIndexStart)
         {
-            // Reads from rowIndexStart through the row count Rows reports.
-            return ReadRows(rowIndexStart, Rows);
+            // Reads from rowIndexStart through the last used row.
+            return ReadRows(rowIndexStart, LastRowIndex());
         }
 
         /// <summary>
@@ -196,14 +210,14 @@ namespace cylerel.excel
         /// </summary>
         public virtual string[,] ReadRows(int rowIndexStart, int rowIndexEnd)
         {
-            int rows = Rows;
-            int cols = Cols;
+            int rows = LastRowIndex();
+            int cols = LastColIndex();
             if (rowIndexEnd < rowIndexStart) throw new Exception("无效的参数值：rowIndexStart 与 rowIndexEnd");
             if (rowIndexStart < 1 || rowIndexStart > rows) throw new Exception("无效的参数值：rowIndexStart");
             if (rowIndexEnd < 1 || rowIndexEnd > rows) throw new Exception("无效的参数值：rowIndexEnd");
 
-            // Always starts at column 1 and spans Cols columns, so columns before an offset
-            // UsedRange are included and trailing ones may be cut.
+            // Always starts at column 1 and spans to the last used column, so columns before an offset
+            // UsedRange are included.
             Excel.Range rg = (Excel.Range)_ExcelCurrSheet.Cells[rowIndexStart, 1];
             if (rg == null) return null;
 
@@ -214,8 +228,10 @@ namespace cylerel.excel
             try
             {
                 // A range of more than one cell returns a 1-based object[,]; a single cell returns
-                // a scalar and this cast throws.
-                object[,] objValues = (object[,])rg.Value2;
+                // a scalar.
+                object v = rg.Value2;
+                object[,] objValues = v as object[,];
+                if (objValues == null) return new string[,] { { v == null ? null : Convert.ToString(v) } };
 
                 return CopyToStringArray(objValues);
             }
@@ -343,7 +359,7 @@ namespace cylerel.excel
                 if (File.Exists(path)) File.Delete(path);
 
                 //原来保存是 SaveAs ,但会弹出提示框。直接用 Save(), 有时报异常。
-                _ExcelWorkbook.SaveAs(path, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Excel.XlSaveAsAccessMode.xlNoChange, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
+                _ExcelWorkbook.SaveAs(path, Excel.XlFileFormat.xlWorkbookNormal, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Excel.XlSaveAsAccessMode.xlNoChange, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
             }
             catch (Exception ex)
             {
