@@ -45,7 +45,7 @@ namespace cylerel.excel
                     if(handle.IsCustomValid)
                     {
                         if(null != handle.InvalidHandle) handle.InvalidHandle(row, handle.ColIndex, value, null);
-                        break;
+                        continue;
                     }
                     else
                         if (!handle.Validator.Validate(value).IsSuccessful)
