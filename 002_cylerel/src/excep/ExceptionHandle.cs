@@ -20,7 +20,7 @@ namespace cylerel.excep
             //写异常日志
             if (ConfigFactory.ExceptionConfig.EnableExceptionLog)
             {
-                Log.Write(new LogItem(ex.StackTrace)
+                Log.Write(new LogItem(ex.ToString())
                 {
                     Severity = ESeverity.Error,
                     Category = "未处理异常"
