@@ -37,7 +37,7 @@ namespace cylerel.fact
         /// <returns></returns>
         public object CreateObject(string assemblyName, string typeName)
         {
-            return Activator.CreateInstance(assemblyName, typeName);
+            return Activator.CreateInstance(assemblyName, typeName).Unwrap();
         }
 
 
