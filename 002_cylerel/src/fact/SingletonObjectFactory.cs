@@ -68,7 +68,7 @@ namespace cylerel.fact
 			if( obj is IDisposable )
 				((IDisposable)obj).Dispose();
 
-			lock( CachedObjects.SyncRoot )
+			lock( _Lock )
 			{
 				// Removal is keyed by the object's runtime type, so it only matches an entry that
 				// was cached under that exact type.
@@ -87,7 +87,7 @@ namespace cylerel.fact
 				if( obj is IDisposable )
 					((IDisposable)obj).Dispose();
 
-				lock( CachedObjects.SyncRoot )
+				lock( _Lock )
 				{
 					CachedObjects.Remove( obj.GetType() );
 				}
