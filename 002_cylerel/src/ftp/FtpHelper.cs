@@ -170,7 +170,7 @@ namespace cylerel.ftp
 
             // An empty localPath means the current directory; Directory.Exists("") is false, so
             // CreateDirectory would be called with an empty path and throw.
-            if (!Directory.Exists(localPath))
+            if (!string.IsNullOrEmpty(localPath) && !Directory.Exists(localPath))
                 Directory.CreateDirectory(localPath);
 
             // An existing local file is deleted first, so a failed download leaves the old copy
