@@ -195,9 +195,21 @@ namespace cylerel.ui
             {
                 return (BusinessObject<T>)List[index];
             }
-            // The setter bypasses AddItem, so the new item is not subscribed and the replaced one
-            // is not marked deleted.
-            set { List[index] = value; }
+            // The setter subscribes the new item and records the replaced one as deleted.
+            set
+            {
+                BusinessObject<T> old = (BusinessObject<T>)List[index];
+                List[index] = value;
+                if (ReferenceEquals(old, value)) return;
+                if (null != old)
+                {
+                    _DeletedList.Add(old);
+                    old.MakeDeleted();
+                }
+                if (null != value)
+                    value.DirtyChangedEvent += new DirtyChangedHandle(OnBusinessObjectDirtyChanged);
+                OnDirtyChanged();
+            }
         }
 
         public virtual void Remove(BusinessObject<T> item)
