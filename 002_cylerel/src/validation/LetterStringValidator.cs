@@ -8,7 +8,7 @@ namespace cylerel.validation
 
         #region 内部构造函数
 
-        public LetterStringValidator() { }
+        public LetterStringValidator() : this("") { }
 
         public LetterStringValidator(string tag) : base(cMessage, tag) { }
 
