@@ -80,7 +80,10 @@ namespace cylerel.validation
                     }
                 }
 
-                if (sum.ToString().Trim() != _Datas[row, _SumCol])
+                string sumValue = (_Datas[row, _SumCol] ?? "").Trim();
+                if (sumValue == "")
+                    sumValue = "0";
+                if (sum.ToString().Trim() != sumValue)
                 {
                     BuilderFailResult(validationResult);
                 }
