@@ -38,10 +38,9 @@ namespace cylerel.validation
             }
 
             var extName = System.IO.Path.GetExtension(target2).TrimStart(new char[] { '.' });
-            // A substring test on the allowed extension list, so an allowed value such as jpg;png
-            // accepts any extension contained in it, and a file with no extension matches because
-            // the empty string is always contained.
-            if (!this._extName.Contains(extName))
+            // The extension must equal one of the entries of the allowed extension list, such as
+            // jpg;png; a file with no extension does not match.
+            if (extName.Length == 0 || Array.IndexOf(Regex.Split(this._extName, @"[^\w]+"), extName) < 0)
             {
                 base.BuilderFailResult(validationResult);
                 return;
@@ -130,7 +129,7 @@ namespace cylerel.validation
 
             string target2 = target as string;
             // When CanNullOrEmpty is true, an empty string passes without any numeric check.
-            if ((target2 == null || target2.Length == 0) && !base.CanNullOrEmpty)
+            if ((target2 == null || target2.Trim().Length == 0) && !base.CanNullOrEmpty)
             {
                 base.BuilderFailResult(validationResult);
                 return;
