@@ -97,8 +97,8 @@ namespace cylerel.galbezo.webservice {
             decimal minConsume = 0; //低消
             decimal noMinConsumeAmount = 0; //不计消费金额
 
-            // Canceled gifts are left out of the per-way remarks only. The loop below still adds
-            // every order, canceled or not, to cost, present, consume and the other totals.
+            // Canceled gifts are left out of the per-way remarks. The loop below also skips
+            // canceled orders for cost, present, consume and the other totals.
             RoomOrder[] customOrder = orders.Where(item => item.IsPresent && !item.IsCanceled).ToArrayEx();//客赠
 
             string preSentWays = "";//赠送的方式
@@ -113,7 +113,10 @@ namespace cylerel.galbezo.webservice {
             }
             openroom.PresentRemarks = preSentWays;
             foreach (RoomOrder item in orders) {
-                // Cost is counted for every order, gifts included, before the gift branch.
+                if (item.IsCanceled) {
+                    continue;
+                }
+                // Cost is counted for every non-canceled order, gifts included, before the gift branch.
                 _CostAmount += item.CostPrice;//成本金额(明细的成本已是整行成本)
                 if (item.IsPresent) {
                     /**
@@ -263,10 +266,10 @@ namespace cylerel.galbezo.webservice {
                 foreach (string item in arrDate) {
                     if (cycle == "年" || cycle == "月") {
                         if (cycle == "月") {
-                            // For the "月" cycle the current month is put in front of item, so item
-                            // is a day number. For "年", item must already be "MM-dd". ParseExact
+                            // For the "月" cycle the month of judgeTime is put in front of item, so
+                            // item is a day number. For "年", item must already be "MM-dd". ParseExact
                             // without a year uses the current year.
-                            nowMonth = DateTime.Now.Month.ToString("00") + "-";
+                            nowMonth = judgeTime.Month.ToString("00") + "-";
                         }
                         DateTime Dt1 = DateTime.ParseExact(nowMonth + item + " " + strTime[0], dateF + " HH:mm",
                                                            System.Globalization.CultureInfo.CurrentCulture);
@@ -305,13 +308,12 @@ namespace cylerel.galbezo.webservice {
                         EnumWeekend week = (EnumWeekend)(Enum.Parse(typeof(EnumWeekend), item));
                         string t = judgeTime.ToString("HH:mm");
                         // A wrapped weekly window covers the named day from the start time onward,
-                        // and the next day up to the end time. Day index +1 never wraps from
-                        // Saturday (6) to Sunday (0), so a Saturday night window does not reach
-                        // into Sunday morning.
+                        // and the next day up to the end time. The next day index wraps from
+                        // Saturday (6) to Sunday (0).
                         if (strTime[1].CompareTo(strTime[0]) <= 0) {
                             //受影响的一天
                             if ((judgeTime.DayOfWeek != (DayOfWeek)week || t.CompareTo(strTime[0]) < 0)
-                                && ((int)judgeTime.DayOfWeek != ((int)week) + 1 || t.CompareTo(strTime[1]) > 0)) {
+                                && ((int)judgeTime.DayOfWeek != (((int)week) + 1) % 7 || t.CompareTo(strTime[1]) > 0)) {
                                 continue;
                             } else {
                                 isOk = true;
@@ -425,9 +427,9 @@ namespace cylerel.galbezo.webservice {
                 foreach (string item in arrOther) {
                     string[] arrCondition = item.Split('|');
 
-                    // Uses the same rule layout as JudgePrice but with no member field. The dt
-                    // argument is not used here, so the check runs against DateTime.Now.
-                    if (arrCondition[0] == "是" && JudgeTime(arrCondition[2], arrCondition[3], arrCondition[4]) && JudgeCycle(level, arrCondition[4])) {
+                    // Uses the same rule layout as JudgePrice but with no member field. The check
+                    // runs against the dt argument.
+                    if (arrCondition[0] == "是" && JudgeTime(arrCondition[2], arrCondition[3], arrCondition[4], dt) && JudgeCycle(level, arrCondition[4])) {
                         level = arrCondition[4];
                         minConsume = arrCondition[1].ToInt32();
                     }
@@ -451,7 +453,7 @@ namespace cylerel.galbezo.webservice {
                 string level = ""; //循环跳出的 级别 年 月 周 日
                 foreach (string item in arrOther) {
                     string[] arrCondition = item.Split('|');
-                    if (arrCondition[0] == "是" && JudgeTime(arrCondition[2], arrCondition[3], arrCondition[4]) && JudgeCycle(level, arrCondition[4])) {
+                    if (arrCondition[0] == "是" && JudgeTime(arrCondition[2], arrCondition[3], arrCondition[4], dt) && JudgeCycle(level, arrCondition[4])) {
                         level = arrCondition[4];
                         // A price field that cannot be parsed sets score to 0 and does not keep
                         // the earlier value.
