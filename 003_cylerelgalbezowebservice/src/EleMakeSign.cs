@@ -8,21 +8,21 @@ namespace cylerel.galbezo.webservice
     public class EleMakeSign
     {
         /// <summary>
-        /// This static dictionary is shared by every EleMakeSign instance and is kept sorted by key
+        /// This dictionary belongs to one EleMakeSign instance and is kept sorted by key
         /// with the default string comparer. SetValue overwrites an existing key.
         /// </summary>
-        public static SortedDictionary<String, Object> SignValue = new SortedDictionary<String, Object>();
+        public SortedDictionary<String, Object> SignValue = new SortedDictionary<String, Object>();
 
         public void SetValue(String key, Object value)
         {
-            // Values set through any instance are seen by all callers until they are overwritten.
-            EleMakeSign.SignValue[key] = value;
+            // Values set through this instance are kept until they are overwritten.
+            this.SignValue[key] = value;
         }
 
         public Object GetValue(String key)
         {
             Object o = null;
-            EleMakeSign.SignValue.TryGetValue(key, out o);
+            this.SignValue.TryGetValue(key, out o);
             return o;
         }
 
@@ -32,7 +32,7 @@ namespace cylerel.galbezo.webservice
         public bool IsSet(String key)
         {
             Object o = null;
-            EleMakeSign.SignValue.TryGetValue(key, out o);
+            this.SignValue.TryGetValue(key, out o);
             if (null != o)
                 return true;
             else
