@@ -278,6 +278,7 @@ namespace cylerel.tests
                 x => new object[] { x.房台, x.消费金额, x.折扣率, x.服务费, x.应收金额, x.抹零, x.实收金额, x.付款方式, x.收入类别, x.毛利润 }));
             Assert.Equal(new[] { "V2|44|签单:30,记账:14,|订房|是" }, Rows(ws.RptBillJizhang_GetAll(closed, closed, null, null, null), x => x.房台, x => new object[] { x.房台, x.实收金额, x.付款摘要, x.担保人, x.是否还款 }));
             Assert.Equal(new[] { "订房|44" }, Rows(ws.RptBillQiandan_GetAll(closed, closed, null, null, null), x => x.签单人, x => new object[] { x.签单人, x.签单金额 }));
+            Assert.Empty(Rows(ws.RptBillQiandan_GetAll(closed.AddDays(-1), closed.AddDays(-1), null, null, null), x => x.签单人, x => new object[] { x.签单人 }));
             Assert.Equal(new[] { "V2|40|4|44|签单:30,记账:14,|订房" }, Rows(ws.RptBillQiandanDetail_GetAll(closed, closed, d.emp.EmpName), x => x.房台,
                 x => new object[] { x.房台, x.消费金额, x.服务费, x.实收金额, x.付款摘要, x.签单人 }));
 

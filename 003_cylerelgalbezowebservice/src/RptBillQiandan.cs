@@ -6,8 +6,7 @@ using cylerel.galbezo.webservice;
 namespace cylerel.galbezo.webservice
 {
      /// <summary>
-     /// Totals signed bills per responsible person. The start and end arguments are not used, so
-     /// this always covers every date.
+     /// Totals signed bills per responsible person for business dates from start to end.
      /// </summary>
      [Serializable]
     public class RptBillQiandan : cylerel.dal.ReadOnlyDataObject<RptBillQiandan>
@@ -25,7 +24,8 @@ namespace cylerel.galbezo.webservice
             // summary.
             string strProc = "SELECT p.DutyUserName 签单人, SUM(p.TruePayAmount) 签单金额 "
                            + "FROM dbo.opPos p " 
-                           + " Where p.SubSummary LIKE '%签单%' Group By p.DutyUserName";
+                           + " Where p.BalanceDate between '" + start.ToString("yyyy-MM-dd") + "' and '" + end.ToString("yyyy-MM-dd") + "' "
+                           + "AND p.SubSummary LIKE '%签单%' Group By p.DutyUserName";
 
             IDataReader dr = null;
 
