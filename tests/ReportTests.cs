@@ -292,10 +292,12 @@ namespace cylerel.tests
         [Fact]
         public void Reservations_OpLog()
         {
-            Func<DateTime, SyEmployeeEx, IEnumerable<string>> res = (t, e) => Rows(ws.RptReservation_GetAll(t, t, null, e, null), x => x.房号, x => new object[] { x.房号, x.员工, x.部门,
+            Func<DateTime, DateTime, SyEmployeeEx, IEnumerable<string>> res = (f, t, e) => Rows(ws.RptReservation_GetAll(f, t, null, e, null), x => x.房号, x => new object[] { x.房号, x.员工, x.部门,
                 x.消费金额, x.房台最大赠送额, x.应收金额, x.实收金额, x.服务费, x.抹零, x.付款方式, x.会员卡赠, x.订房提成, x.员工赠送, x.超送 });
-            Assert.Equal(new[] { "V1|订房|营销|110|11|116|115|6|1|现金:65.00,会员卡:50.00,|50|60|100|0" }, res(closed, d.emp));
-            Assert.Equal(new[] { "V4|领班|营销|40|4|44|44|4|0|现金:44.00,|0|40|0|10" }, res(open, d.emp2));
+            Assert.Equal(new[] { "V1|订房|营销|110|11|116|115|6|1|现金:65.00,会员卡:50.00,|50|60|100|0" }, res(closed, closed, d.emp));
+            Assert.Equal(new[] { "V4|领班|营销|40|4|44|44|4|0|现金:44.00,|0|40|0|10" }, res(open, open, d.emp2));
+            // 从前一天到当前营业日的范围：未结账单的付款方式也载入
+            Assert.Equal(new[] { "V4|领班|营销|40|4|44|44|4|0|现金:44.00,|0|40|0|10" }, res(open.AddDays(-1), open, d.emp2));
             Func<DateTime, IEnumerable<string>> sum = t => Rows(ws.RptReservationSum_GetAll(t, t, null, null, null), x => x.员工, x => new object[] { x.部门, x.员工, x.订房次数, x.开房次数, x.实收金额, x.抹零合计, x.订房提成 });
             Assert.Equal(new[] { "营销|订房|1|1|115|1|60" }, sum(closed).Where(s => s.Contains("订房|")));
             Assert.Equal(new[] { "营销|领班|1|1|44|0|40" }, sum(open).Where(s => s.Contains("领班|")));

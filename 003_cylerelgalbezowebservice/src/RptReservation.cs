@@ -301,9 +301,9 @@ namespace cylerel.galbezo.webservice
             var gDate = fun.GetCurBalanceDate();
 
             var sql = "SELECT p.OpCode,d.MemberCard,d.PayModeName,d.Remarks,d.Amount FROM dbo.opPos p INNER JOIN dbo.opPosDetail d ON p.ID = d.PosID WHERE  (p.BalanceDate BETWEEN '" + start.ToString("yyyy-MM-dd") + "' and '" + end.ToString("yyyy-MM-dd") + "')";
-            // This check compares start, not end, to the current balance date. The OR sits outside
+            // This check compares end to the current balance date. The OR sits outside
             // the date parenthesis, so it adds every unbalanced bill whatever the date range.
-            if (start.ToString("yyyy-MM-dd") == gDate)
+            if (end.ToString("yyyy-MM-dd") == gDate)
             {
                 sql += " or (p.IsBalance = 0)";
             }
