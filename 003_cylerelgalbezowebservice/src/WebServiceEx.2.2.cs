@@ -65,7 +65,7 @@ namespace cylerel.galbezo.webservice
                     Json.Append("{");
                     for (int j = 0; j < dt.Columns.Count; j++)
                     {
-                        Json.Append(dt.Columns[j].ColumnName.ToString() + ":'" + dt.Rows[i][j].ToString() + "'");
+                        Json.Append(dt.Columns[j].ColumnName.ToString() + ":'" + System.Web.HttpUtility.JavaScriptStringEncode(dt.Rows[i][j].ToString()) + "'");
                         if (j < dt.Columns.Count - 1)
                         {
                             Json.Append(",");
