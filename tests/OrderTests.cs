@@ -294,6 +294,7 @@ namespace cylerel.tests
             Assert.Equal("", ws.Order_Change(order, new OpGoodsEx { ID = s.Dish.ID }, 2, client));
             var line = Lines(s).Single();
             Assert.Equal(new[] { s.Dish.ID, 2 }, new[] { line.GoodsID, line.GoodsCount });
+            Assert.Equal(20m, line.CostPrice);    //成本按换成的菜品 10 × 2
             Assert.Equal(100m, Scalar("select StockQuantity from stStock where ID = " + s.Stock.ID));    //退回的啤酒回库
             Assert.Single(PrintedTickets.Wait(since, 1, "出品换单", line.ProduceSerialNumber));
 

@@ -286,6 +286,8 @@ namespace cylerel.galbezo.webservice
                 detail1.GoodsCount = -detail1.GoodsCount;
                 details.Add(detail1);
                 StockQty_Update(details, produceRooms);
+                detail.MarkEdited();
+                detail.Save();
 
                 Log.Write(client.User + order.RoomName + " " + detail1.Goods.GoodsName + " " + detail1.GoodsCount + "换成" + detail.Goods.GoodsName + " " + detail.GoodsCount);
             }
