@@ -374,7 +374,7 @@ namespace cylerel.galbezo.webservice
 
                 //营业结束短信通知
                 //通知联系人
-                string txtBalanceTelPhone = new SystemParam().GetParaByCode("txtBalanceTelPhone").ParaValue;
+                string txtBalanceTelPhone = new SystemParam().GetParaByCode("txtBalanceTelPhone", "").ParaValue;
                 if (!txtBalanceTelPhone.IsEmptyOrNull())
                 {
                     string[] tels = txtBalanceTelPhone.Split(',');
@@ -389,7 +389,7 @@ namespace cylerel.galbezo.webservice
                 }
 
                 //通知员工的短信单独发送
-                txtBalanceTelPhone = new SystemParam().GetParaByCode("txtPresentPhone").ParaValue;
+                txtBalanceTelPhone = new SystemParam().GetParaByCode("txtPresentPhone", "").ParaValue;
                 if (!txtBalanceTelPhone.IsEmptyOrNull())
                 {
                     string[] tels = txtBalanceTelPhone.Split(',');
