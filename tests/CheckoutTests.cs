@@ -247,14 +247,20 @@ namespace cylerel.tests
             Assert.Null(Reload(order).PosID);
             Assert.Equal(300m, Reload(card).CurrentAmount);
 
-            // 改付款方式为其他卡类付款时扣卡
+            // 改付款方式为会员卡时扣卡
             var pos = PosMain(room, 400, 400);
             Assert.Equal("", ws.Room_Pos(new RmRoomEx { ID = room.ID }, pos, new[] { Pay("现金", 400) }, new[] { order }, client));
             var line = Lines(pos).Single();
-            line.PayModeName = "储值卡";
+            line.PayModeName = "会员卡";
             line.MemberCard = card.CardNo;
             Assert.Equal("卡内余额不足!", ws.Pos_ChangePayMode(Reload(pos), new[] { line }, client));
             Assert.Equal("现金", Lines(pos).Single().PayModeName);
+            Assert.Equal(300m, Reload(card).CurrentAmount);
+
+            // 改为现金时，行上留着的卡号不扣卡
+            line.PayModeName = "现金";
+            line.Amount = 100;
+            Assert.Equal("", ws.Pos_ChangePayMode(Reload(pos), new[] { line }, client));
             Assert.Equal(300m, Reload(card).CurrentAmount);
         }
 

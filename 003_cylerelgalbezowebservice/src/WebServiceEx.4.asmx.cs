@@ -101,8 +101,8 @@ namespace cylerel.galbezo.webservice
                 {
                     OpPosDetailEx opPosDetail = details[i];
                     if (!opPosDetail.MemberCard.IsEmptyOrNull()
-                        && opPosDetail.PayModeName != "会员卡"
-                        && opPosDetail.PayModeName != "股东卡")
+                        && (opPosDetail.PayModeName == "会员卡"
+                        || opPosDetail.PayModeName == "股东卡"))
                     {
                         MbCardEx card = new MbCardEx();
                         card.CardNo = details[i].MemberCard;
