@@ -162,7 +162,8 @@ namespace cylerel.tests
             Assert.Equal("积分兑换", order.OrderType);
 
             var beer = Add(new OpGoodsEx { GoodsName = "啤酒" + Uid(), Unit = "瓶" });
-            Assert.Equal("", ws.Card_Storage(card, beer, 6, DateTime.Today.AddDays(30), "王经理", client));
+            Assert.Equal("", ws.Card_Storage(card, beer, 4, DateTime.Today.AddDays(30), "王经理", client));
+            Assert.Equal("", ws.Card_Storage(card, beer, 2, DateTime.Today.AddDays(30), "王经理", client));    //再存同一物品，数量累加
             var g = new MbMemberGoodsEx { CardID = card.ID, GoodsID = beer.ID, Count = 2 };
             Assert.Equal("", ws.Card_Storage_Off(card, new[] { g }, emp, client));
             g.Load("CardID", "GoodsID");

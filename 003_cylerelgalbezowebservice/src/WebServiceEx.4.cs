@@ -271,12 +271,12 @@ namespace cylerel.galbezo.webservice
             {
                 string message = member.MemberName + "会员您好，您的" + card.CardType.TypeName + "于" + DateTime.Now.ToString("yyyy-MM-dd HH:mm")
                     + "挂失,请尽快来办理。";
-                string txtPlaceAdress = new SystemParam().GetParaByCode("txtPlaceAdress").ParaValue;
+                string txtPlaceAdress = new SystemParam().GetParaByCode("txtPlaceAdress", "").ParaValue;
                 if (!txtPlaceAdress.IsEmptyOrNull())
                 {
                     message += " 地址:" + txtPlaceAdress;
                 }
-                string txtPlacePhone = new SystemParam().GetParaByCode("txtPlacePhone").ParaValue;
+                string txtPlacePhone = new SystemParam().GetParaByCode("txtPlacePhone", "").ParaValue;
                 if (!txtPlacePhone.IsEmptyOrNull())
                 {
                     message += " 联系电话:" + txtPlacePhone;
@@ -376,7 +376,7 @@ namespace cylerel.galbezo.webservice
             if (memberGoods.Exist(new string[] { "CardID", "GoodsID" }))
             {
                 memberGoods.Load(new string[] { "CardID", "GoodsID" });
-                memberGoods.Count = goodCount;
+                memberGoods.Count = memberGoods.Count + goodCount;
                 memberGoods.MarkEdited();
             }
             else
