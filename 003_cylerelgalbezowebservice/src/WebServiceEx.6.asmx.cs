@@ -270,7 +270,7 @@ namespace cylerel.galbezo.webservice
                     userResults.Append(user.UserNo);
                     userResults.Append("\",");
                     userResults.Append("\"password\":\"");
-                    userResults.Append(user.Password);
+                    userResults.Append(string.Empty);
                     userResults.Append("\",");
                     userResults.Append("\"rights\":[");
                     string rights = "";
@@ -364,7 +364,7 @@ namespace cylerel.galbezo.webservice
                 {
                     throw new Exception("地址错误!");
                 }
-                result = "{ \"Room\":" + ToJsonEx(new RoomMobile[] { new RoomMobile(room) }) + "}";
+                result = "{ Room:" + ToJsonEx(new RoomMobile[] { new RoomMobile(room) }) + "}";
             }
             catch (Exception exc)
             {
