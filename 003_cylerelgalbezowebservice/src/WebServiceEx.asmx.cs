@@ -133,12 +133,12 @@ namespace cylerel.galbezo.webservice
                 if (isAutoResSms&&currentRoom.RoomStateID == 2)
                 {
                     string msgStr = "尊敬的贵宾," + reservation.GuestName + ",您在" + new SystemParam().GetParaByCode("txtPlaceName").ParaValue +"预订的 "+sourceRoom.RoomName+"已转至 " + currentRoom.RoomName + ",将为您保留至" + reservation.ReservationTime.ToString("HH:mm") + "。";
-                    string adress = (new SystemParam().GetParaByCode("txtPlaceAdress")).ParaValue;
+                    string adress = (new SystemParam().GetParaByCode("txtPlaceAdress", "")).ParaValue;
                     if (!adress.IsEmptyOrNull())
                     {
                         msgStr += adress;
                     }
-                    string phone = new SystemParam().GetParaByCode("txtPlacePhone").ParaValue;
+                    string phone = new SystemParam().GetParaByCode("txtPlacePhone", "").ParaValue;
                     if (!phone.IsEmptyOrNull())
                     {
                         msgStr += " 电话:" + phone;
