@@ -96,6 +96,9 @@ namespace cylerel.galbezo.print
             printDoc.DefaultPageSettings.Margins = ms;
             printDoc.DocumentName = "酒单打印";
             // 绑定OnPrintPage事件
+            printDoc.PrintPage -= new PrintPageEventHandler(OnPrintPage);
+            printDoc.BeginPrint -= new PrintEventHandler(this.printDoc_BeginPrint);
+            printDoc.EndPrint -= new PrintEventHandler(this.printDoc_EndPrint);
             printDoc.PrintPage += new PrintPageEventHandler(OnPrintPage);
             printDoc.BeginPrint += new PrintEventHandler(this.printDoc_BeginPrint);
             printDoc.EndPrint += new PrintEventHandler(this.printDoc_EndPrint);
