@@ -29,7 +29,7 @@ namespace cylerel.tests
             OpOrderDetailEx[] details = CancelledDetails(tag, "KTV-Kitchen", out site);
             // 出品点新增后重跑 printers.sh，为它的 ComputerName 建队列
             Run("bash", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../scripts/printers.sh") + "\"",
-                new SqlConnectionStringBuilder(ConfigurationManager.AppSettings["CONNECTION_STRING"]).InitialCatalog);
+                new SqlConnectionStringBuilder(cylerel.config.ConfigFactory.DalConfig.ConnectionString).InitialCatalog);
             Assert.Contains("KTV-Kitchen", PrinterSettings.InstalledPrinters.Cast<string>());
 
             DateTime start = DateTime.Now;
