@@ -23,16 +23,16 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_GetRoomOrderList(string roomID,string opCode)
         {
-            string illStr = "";
+            string result = "";
 
             RmRoomEx room = new RmRoomEx().Room_Load(roomID.ToInt32());
             //房台存在相同的OPCODE
             if (room.RoomOpCode == opCode)
             {
                 var llstOrder = new RoomOrder().LoadRoomOrder(room);
-                illStr = ToJsonEx(new OrdersMobile().Convert(llstOrder));
+                result = ToJsonEx(new OrdersMobile().Convert(llstOrder));
             }
-            return illStr;
+            return result;
         }
 
         [WebMethod]
@@ -47,8 +47,8 @@ namespace cylerel.galbezo.webservice
             string strOrder = ToJsonEx(new OrdersMobile().Convert(llstOrder));
 
             string strRoom = ToJsonEx(new RoomMobile[1] { new RoomMobile(room) });
-            string illStr = "{ Room:" + strRoom + ",Orders:" + strOrder + "}";
-            return illStr;
+            string result = "{ Room:" + strRoom + ",Orders:" + strOrder + "}";
+            return result;
         }
         /// <summary>
         /// 取酒单
@@ -137,7 +137,7 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_OpenRoom(string roomID,string guestName,int guestNum,string reservationNo ,string userNo)
         {
-            string illStr = "";
+            string result = "";
             try
             {
                 var room = new RmRoomEx().Room_Load(roomID.ToInt32());
@@ -176,20 +176,20 @@ namespace cylerel.galbezo.webservice
                 op.CreateUserID = user.ID;
                 op.UpdateUserID = user.ID;
 
-                illStr = Room_Open(op, new ClientInfo() { User = user.EmpName, UserID = user.ID,ClientModel = "移动设备" },false);
-                if (!illStr.IsEmptyOrNull())
+                result = Room_Open(op, new ClientInfo() { User = user.EmpName, UserID = user.ID,ClientModel = "移动设备" },false);
+                if (!result.IsEmptyOrNull())
                 {
-                    throw new Exception(illStr);
+                    throw new Exception(result);
                 }
                 //返回更新的房台状态
                 room = room.Room_Load(room.ID);
-                illStr = "{ Room:" + ToJsonEx(new RoomMobile[1] { new RoomMobile(room) }) + "}";
+                result = "{ Room:" + ToJsonEx(new RoomMobile[1] { new RoomMobile(room) }) + "}";
             }
             catch (Exception ex)
             {
-                illStr = ex.Message;
+                result = ex.Message;
             }
-            return illStr;
+            return result;
         }
 
         #region 打印
@@ -203,29 +203,29 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_YunPrint(string printStr, string roomID,string userNo)
         {
-            string illStr = "";
+            string result = "";
             try
             {
                 Log.Write(printStr);
 
-                var illRoomSite = new BaProductSiteRoomEx() { RoomID = roomID.ToInt32() }.LoadAll("RoomID");
-                if (illRoomSite == null || illRoomSite.Length == 0)
+                var roomSites = new BaProductSiteRoomEx() { RoomID = roomID.ToInt32() }.LoadAll("RoomID");
+                if (roomSites == null || roomSites.Length == 0)
                 {
                     throw new Exception("房台未设置出品点");
                 }
-                var illMainSite = illRoomSite.FirstOrDefault(item => item.ProductSite.ProduceSiteName == "收银" && item.ProductSite.IsMain && item.ProductSite.IsYunPrinter);
-                if (illMainSite == null)
+                var mainSite = roomSites.FirstOrDefault(item => item.ProductSite.ProduceSiteName == "收银" && item.ProductSite.IsMain && item.ProductSite.IsYunPrinter);
+                if (mainSite == null)
                 {
                     throw new Exception("未找到该房台的总单云打印机");
                 }
-                var illPrintSite = illMainSite.ProductSite;
-                YunProducePrint.print(printStr, illPrintSite.YunPrinterSN, illPrintSite.YunPrinterKey, illPrintSite.YunPrinterServer, illPrintSite.PrintCopy);
+                var printSite = mainSite.ProductSite;
+                YunProducePrint.print(printStr, printSite.YunPrinterSN, printSite.YunPrinterKey, printSite.YunPrinterServer, printSite.PrintCopy);
             }
             catch (Exception ex)
             {
-                illStr = ex.Message;
+                result = ex.Message;
             }
-            return illStr;
+            return result;
         }
         #endregion
 
@@ -239,7 +239,7 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_ExchangeRoom(string oldRoomID,string newRoomID, string userNo)
         {
-            string illStr;
+            string result;
             try
             {
                 var oldRm = new RmRoomEx().Room_Load(oldRoomID.ToInt32());
@@ -254,20 +254,20 @@ namespace cylerel.galbezo.webservice
                 }
 
                 SyEmployeeEx user = SyEmployeeEx_ByUserNo(userNo);
-                illStr = Room_ExChange(oldRm, newRm, user, new ClientInfo() { User = user.EmpName, UserID = user.ID, ClientModel = "移动设备" });
-                if (!illStr.IsEmptyOrNull())
+                result = Room_ExChange(oldRm, newRm, user, new ClientInfo() { User = user.EmpName, UserID = user.ID, ClientModel = "移动设备" });
+                if (!result.IsEmptyOrNull())
                 {
-                    throw new Exception(illStr);
+                    throw new Exception(result);
                 }
                 oldRm = oldRm.Room_Load(oldRm.ID);
                 newRm = newRm.Room_Load(newRm.ID);
-                illStr = "{\"Room\":" + ToJsonEx(new RoomMobile[2] { new RoomMobile(oldRm), new RoomMobile(newRm) }) + "}";
+                result = "{\"Room\":" + ToJsonEx(new RoomMobile[2] { new RoomMobile(oldRm), new RoomMobile(newRm) }) + "}";
             }
             catch (Exception ex)
             {
-                illStr = ex.Message;
+                result = ex.Message;
             }
-            return illStr;
+            return result;
         }
         /// <summary>
         /// 餐台结账
@@ -281,7 +281,7 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_PosRoom(string roomID, string totalMoney, string trueMoney, string payMode, string userNo)
         {
-            string illStr;
+            string result;
             try
             {
                 var room = new RmRoomEx().Room_Load(roomID.ToInt32());
@@ -293,9 +293,9 @@ namespace cylerel.galbezo.webservice
                         new SqlDescribe("PosID", CompareOperator.Is),
                         new SqlDescribe("RoomID", CompareOperator.Equal, room.ID)
                     ).CastEx<OpOrdersEx>().ToArrayEx();
-                var illOrder = new RoomOrder().LoadRoomOrder(room).Where(item => !item.PosID.HasValue && !item.IsCanceled && !item.IsPresent).ToArrayEx();
-                var illMoney = illOrder.Sum(item => item.SubTotal);
-                if (illMoney != decimal.Parse(totalMoney))
+                var roomOrders = new RoomOrder().LoadRoomOrder(room).Where(item => !item.PosID.HasValue && !item.IsCanceled && !item.IsPresent).ToArrayEx();
+                var orderAmount = roomOrders.Sum(item => item.SubTotal);
+                if (orderAmount != decimal.Parse(totalMoney))
                 {
                     Log.WriteWarn("应收金额与出品金额不一致");
                 }
@@ -311,25 +311,25 @@ namespace cylerel.galbezo.webservice
                 pos.IsInvoice = false;
                 pos.Remarks = "";
 
-                var illList = new List<OpPosDetailEx>();
-                var illZf = new OpPosDetailEx();
-                illZf.PayModeName = payMode;
-                illZf.Amount = decimal.Parse(trueMoney);
-                illList.Add(illZf);
-                illStr = Room_Pos(room, pos, illList.ToArrayEx(), orders, new ClientInfo() { User = user.EmpName, UserID = user.ID, ClientModel = "移动设备" });
-                if (!illStr.IsEmptyOrNull())
+                var payDetails = new List<OpPosDetailEx>();
+                var payDetail = new OpPosDetailEx();
+                payDetail.PayModeName = payMode;
+                payDetail.Amount = decimal.Parse(trueMoney);
+                payDetails.Add(payDetail);
+                result = Room_Pos(room, pos, payDetails.ToArrayEx(), orders, new ClientInfo() { User = user.EmpName, UserID = user.ID, ClientModel = "移动设备" });
+                if (!result.IsEmptyOrNull())
                 {
-                    throw new Exception(illStr);
+                    throw new Exception(result);
                 }
                 //返回更新的房台状态
                 room = room.Room_Load(room.ID);
-                illStr = "{ Room:" + ToJsonEx(new RoomMobile[1] { new RoomMobile(room) }) + "}";
+                result = "{ Room:" + ToJsonEx(new RoomMobile[1] { new RoomMobile(room) }) + "}";
             }
             catch (Exception ex)
             {
-                illStr = ex.Message;
+                result = ex.Message;
             }
-            return illStr;
+            return result;
         }
 
         /// <summary>
@@ -341,25 +341,25 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_CloseRoom(string roomID, string userNo)
         {
-            string illStr;
+            string result;
             try
             {
                 var room = new RmRoomEx().Room_Load(roomID.ToInt32());
                 SyEmployeeEx user = SyEmployeeEx_ByUserNo(userNo);
                 JSON_ClearRoomCustomerOrders(room.ID.ToString(), room.RoomOpCode, user.UserNo);
-                illStr = Room_ResetEmpty(room, new ClientInfo() { User = user.EmpName, UserID = user.ID, ClientModel = "移动设备" });
-                if (!illStr.IsEmptyOrNull())
+                result = Room_ResetEmpty(room, new ClientInfo() { User = user.EmpName, UserID = user.ID, ClientModel = "移动设备" });
+                if (!result.IsEmptyOrNull())
                 {
-                    throw new Exception(illStr);
+                    throw new Exception(result);
                 }
                 room = room.Room_Load(room.ID);
-                illStr = "{ Room:" + ToJsonEx(new RoomMobile[1] { new RoomMobile(room) }) + "}";
+                result = "{ Room:" + ToJsonEx(new RoomMobile[1] { new RoomMobile(room) }) + "}";
             }
             catch (Exception ex)
             {
-                illStr = ex.Message;
+                result = ex.Message;
             }
-            return illStr;
+            return result;
         }
         /// <summary>
         /// 营业结束
@@ -369,18 +369,18 @@ namespace cylerel.galbezo.webservice
         [WebMethod]
         public string JSON_BoBalance(string userNo)
         {
-            string illStr = "";
+            string result = "";
             try
             {
                 SyEmployeeEx user = SyEmployeeEx_ByUserNo(userNo);
                 var lstRoom = new RmRoomEx().LoadAll();
-                var illOpc = lstRoom.Count(item => !item.RoomOpCode.IsEmptyOrNull());
-                if (illOpc > 0)
+                var count = lstRoom.Count(item => !item.RoomOpCode.IsEmptyOrNull());
+                if (count > 0)
                 {
                     throw new Exception("当前还有营业中的房台，请将所有房台置空后再做营业结束！");
                 }
-                illOpc = lstRoom.Sum(item => item.RoomOpenTimes);
-                if (illOpc == 0)
+                count = lstRoom.Sum(item => item.RoomOpenTimes);
+                if (count == 0)
                 {
                     throw new Exception("营业还未开始，不能做营业结束！");
                 }
@@ -388,9 +388,9 @@ namespace cylerel.galbezo.webservice
             }
             catch (Exception ex)
             {
-                illStr = ex.Message;
+                result = ex.Message;
             }
-            return illStr;
+            return result;
         }
     }
 }
