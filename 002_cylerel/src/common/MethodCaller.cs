@@ -28,9 +28,9 @@ namespace cylerel.common
         {
             // The flags include non-public members, so private methods can be invoked; a missing
             // name makes GetMethod return null and Invoke then fails.
-            MethodInfo methodSetSecret = GetMethod(obj.GetType(), name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod);
-            if (methodSetSecret == null) return obj.GetType().InvokeMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod, null, obj, parameters);
-            return methodSetSecret.Invoke(obj, parameters);
+            MethodInfo method = GetMethod(obj.GetType(), name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod);
+            if (method == null) return obj.GetType().InvokeMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod, null, obj, parameters);
+            return method.Invoke(obj, parameters);
         }
 
         /// <summary>
