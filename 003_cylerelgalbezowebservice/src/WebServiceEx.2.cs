@@ -139,10 +139,10 @@ namespace cylerel.galbezo.webservice
                 OrderPrint(orderMain, client);
                 //打印出品
 
-                BaProductSiteRoomEx FContinueOrder = produceRooms.FirstOrDefault(item => item.ProductSite.ProduceSiteName == "收银" && item.ProductSite.IsMain);
-                if (FContinueOrder != null)
+                BaProductSiteRoomEx printSiteRoom = produceRooms.FirstOrDefault(item => item.ProductSite.ProduceSiteName == "收银" && item.ProductSite.IsMain);
+                if (printSiteRoom != null)
                 {
-                    Produce_PrintOrder(orderDetails, "", FContinueOrder.ProductSite, client);
+                    Produce_PrintOrder(orderDetails, "", printSiteRoom.ProductSite, client);
                 }
 
 
@@ -222,10 +222,10 @@ namespace cylerel.galbezo.webservice
                     throw (new Exception("房台未设置出品点"));
                 }
 
-                BaProductSiteRoomEx FContinueOrder = produceRooms.FirstOrDefault(item => item.ProductSite.ProduceSiteName == "收银" && item.ProductSite.IsMain);
-                if (FContinueOrder != null)
+                BaProductSiteRoomEx printSiteRoom = produceRooms.FirstOrDefault(item => item.ProductSite.ProduceSiteName == "收银" && item.ProductSite.IsMain);
+                if (printSiteRoom != null)
                 {
-                    Produce_PrintOrder(details.ToArrayEx(), "", FContinueOrder.ProductSite, client);
+                    Produce_PrintOrder(details.ToArrayEx(), "", printSiteRoom.ProductSite, client);
                 }
             }
             catch (Exception ex)
@@ -257,7 +257,7 @@ namespace cylerel.galbezo.webservice
                 BaProductSiteRoomEx produceRoom = new BaProductSiteRoomEx();
                 produceRoom.RoomID = detail.Order.RoomID;
                 BaProductSiteRoomEx[] produceRooms = produceRoom.LoadAll("RoomID");
-                BaProductSiteRoomEx FContinueOrder = produceRooms.First(item => item.ProductSite.ProduceTypeID == goods.ProduceTypeID
+                BaProductSiteRoomEx printSiteRoom = produceRooms.First(item => item.ProductSite.ProduceTypeID == goods.ProduceTypeID
                     && !item.ProductSite.IsMain);
 
                 OpOrderDetailEx detail1 = new OpOrderDetailEx();
@@ -276,7 +276,7 @@ namespace cylerel.galbezo.webservice
 
                 lock (PrintLock.SyncRoot)
                 {
-                    ProduceChangePrint print = new ProduceChangePrint(oos, detail.ProduceSerialNumber,FContinueOrder.ProductSite);
+                    ProduceChangePrint print = new ProduceChangePrint(oos, detail.ProduceSerialNumber,printSiteRoom.ProductSite);
                     print.Print();
                 }
 
