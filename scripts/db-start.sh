@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Stand-in for SQL Server: starts MariaDB and the TDS stand-in (stubs/sqlserver) in front of it.
 # MariaDB: data in $KTV_RUN/mariadb, 127.0.0.1:3307, own socket. Stand-in: 127.0.0.1:1433.
-# Loads 004_cylerelgalbezodal/sql/schema.sql through the stand-in when database ktv has no tables.
+# Loads cylerel.galbezo.dal/sql/schema.sql through the stand-in when database ktv has no tables.
 # Idempotent: what is already running is left alone. Pids in $KTV_RUN/<name>.pid, logs in $KTV_RUN.
 set -euo pipefail
 
@@ -13,7 +13,7 @@ DB_NAME=${KTV_DB_NAME:-ktv}
 DATA=$RUN/mariadb
 SOCK=$RUN/mariadb.sock
 CNF=$RUN/mariadb.cnf
-SCHEMA=$ROOT/004_cylerelgalbezodal/sql/schema.sql
+SCHEMA=$ROOT/cylerel.galbezo.dal/sql/schema.sql
 PROJ=$ROOT/stubs/sqlserver
 DLL=$PROJ/bin/Release/net10.0/sqlserver.dll
 MYSQL_CS="Server=127.0.0.1;Port=$DB_PORT;User ID=ktv;Password=ktv;Database=$DB_NAME"

@@ -8,7 +8,7 @@ ROOT=$(cd "$(dirname "$0")/.." && pwd)
 RUN=${KTV_RUN:-/tmp/ktv-run}
 PORT=${KTV_PORT:-8080}
 FCGI=${KTV_FCGI_PORT:-9000}
-SITE=$ROOT/003_cylerelgalbezowebservice
+SITE=$ROOT/cylerel.galbezo.webservice
 export KTV_RUN=$RUN MONO_IOMAP=all DISPLAY=${DISPLAY:-:99}
 mkdir -p "$RUN/log"
 

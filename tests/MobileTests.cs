@@ -163,7 +163,7 @@ namespace cylerel.tests
             public static PageHost Start(out string site)
             {
                 string bin = AppDomain.CurrentDomain.BaseDirectory;
-                string src = Path.GetFullPath(Path.Combine(bin, "../../../../003_cylerelgalbezowebservice"));
+                string src = Path.GetFullPath(Path.Combine(bin, "../../../../cylerel.galbezo.webservice"));
                 site = Path.Combine(Path.GetTempPath(), "ktv-site-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(Path.Combine(site, "bin"));
                 foreach (string dll in Directory.GetFiles(bin, "*.dll"))

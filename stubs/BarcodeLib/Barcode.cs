@@ -1,5 +1,5 @@
 // Stand-in for the BarcodeLib library, which NuGet does not serve: only the members that
-// 001_cylerelgalbezoprint/src/BarCode.cs calls. The bars are encoded by ZXing.Net.
+// cylerel.galbezo.print/src/BarCode.cs calls. The bars are encoded by ZXing.Net.
 using System.Drawing;
 using ZXing;
 using ZXing.Common;
