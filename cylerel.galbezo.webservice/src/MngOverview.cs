@@ -66,18 +66,18 @@ namespace cylerel.galbezo.webservice
             if (room2 != null)
             {
                 obj.RoomTotal = none.Count();
-                obj.RoomBroken = none.Count(item => item.RoomStateID == 8);
-                obj.RoomEmpty = none.Count(item => item.RoomStateID == 1);
+                obj.RoomBroken = none.Count(item => item.RoomStateID == (int)EnumRoomState.坏房);
+                obj.RoomEmpty = none.Count(item => item.RoomStateID == (int)EnumRoomState.空房);
                 // Reserved counts states 2 and 3, and open counts states 5 and 6. A room in any
                 // other state adds only to the total.
-                obj.RoomReser = none.Count(item => item.RoomStateID == 2 || item.RoomStateID == 3);
-                obj.RoomOpen = none.Count(item => item.RoomStateID == 5 || item.RoomStateID == 6);
+                obj.RoomReser = none.Count(item => item.RoomStateID == (int)EnumRoomState.订房 || item.RoomStateID == (int)EnumRoomState.带位);
+                obj.RoomOpen = none.Count(item => item.RoomStateID == (int)EnumRoomState.消费 || item.RoomStateID == (int)EnumRoomState.打单);
                 obj.RoomOpenTotal = new OpOpenRoomEx().GetCurDateRoomOpenTimes();
                 obj.HallTotal = none2.Count();
-                obj.HallBroken = none2.Count(item => item.RoomStateID == 8);
-                obj.HallEmpty = none2.Count(item => item.RoomStateID == 1);
-                obj.HallReser = none2.Count(item => item.RoomStateID == 2 || item.RoomStateID == 3);
-                obj.HallOpen = none2.Count(item => item.RoomStateID == 5 || item.RoomStateID == 6);
+                obj.HallBroken = none2.Count(item => item.RoomStateID == (int)EnumRoomState.坏房);
+                obj.HallEmpty = none2.Count(item => item.RoomStateID == (int)EnumRoomState.空房);
+                obj.HallReser = none2.Count(item => item.RoomStateID == (int)EnumRoomState.订房 || item.RoomStateID == (int)EnumRoomState.带位);
+                obj.HallOpen = none2.Count(item => item.RoomStateID == (int)EnumRoomState.消费 || item.RoomStateID == (int)EnumRoomState.打单);
                 obj.HallOpenTotal = new OpOpenRoomEx().GetCurDateHallOpenTimes();
             }
 

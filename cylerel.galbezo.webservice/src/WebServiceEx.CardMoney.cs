@@ -372,7 +372,7 @@ namespace cylerel.galbezo.webservice
                     OpOpenRoomEx oopr = new OpOpenRoomEx();
                     oopr.OpCode = room.RoomOpCode;
                     OpOpenRoomEx opOpenRoom = oopr;
-                    if (room.RoomStateID == 4 || room.RoomStateID == 5)//入住或挂账房台倒单。
+                    if (room.RoomStateID == (int)EnumRoomState.开房 || room.RoomStateID == (int)EnumRoomState.消费)//入住或挂账房台倒单。
                     {
                         OpOrdersEx order = new OpOrdersEx();
                         order.RoomID = room.ID;

@@ -27,7 +27,7 @@ namespace cylerel.galbezo.webservice
                 SubmitMobile submitItem = jss.Deserialize<SubmitMobile>(submitMobile);
 
                 RmRoomEx room = new RmRoomEx().Room_Load(submitItem.roomID);
-                if (room.RoomStateID != 4 && room.RoomStateID!=5)
+                if (room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID!=(int)EnumRoomState.消费)
                 {
                     throw new Exception(room.RoomName + " 未开房消费,不能点单.");
                 }

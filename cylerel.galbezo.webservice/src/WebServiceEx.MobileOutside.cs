@@ -87,7 +87,7 @@ namespace cylerel.galbezo.webservice
                 orderInfo.Load();
 
                 RmRoomEx room = new RmRoomEx().Room_Load(orderInfo.RoomID);
-                if (room.RoomStateID != 4 && room.RoomStateID != 5)
+                if (room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID != (int)EnumRoomState.消费)
                 {
                     throw new Exception(room.RoomName + " 未开房消费,不能撤单.");
                 }

@@ -59,7 +59,7 @@ namespace cylerel.galbezo.webservice
         public string JSON_Get_RoomGoods(string roomID)
         {
             RmRoomEx room = new RmRoomEx().Room_Load(roomID.ToInt32());
-            if (room.RoomStateID != 4 && room.RoomStateID != 5)
+            if (room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID != (int)EnumRoomState.消费)
             {
                 return "";
             }
@@ -80,7 +80,7 @@ namespace cylerel.galbezo.webservice
         public string JSON_Get_RoomMemberGoods(string roomID)
         {
             RmRoomEx room = new RmRoomEx().Room_Load(roomID.ToInt32());
-            if (room.RoomStateID != 4 && room.RoomStateID != 5)
+            if (room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID != (int)EnumRoomState.消费)
             {
                 return "";
             }
@@ -102,7 +102,7 @@ namespace cylerel.galbezo.webservice
         public string JSON_Get_PresentGoods(string roomID,string PresentUserNO)
         {
             RmRoomEx room = new RmRoomEx().Room_Load(roomID.ToInt32());
-            if (room.RoomStateID != 4 && room.RoomStateID != 5)
+            if (room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID != (int)EnumRoomState.消费)
             {
                 return "";
             }
@@ -156,7 +156,7 @@ namespace cylerel.galbezo.webservice
                     rese.UpdateTime = DateTime.Now;
                     rese.MarkAdded();
 
-                    room.RoomStateID = 2;
+                    room.RoomStateID = (int)EnumRoomState.订房;
                     room.RoomOpCode = new SyConfigEx().LoadOpCode();
                     room.Update("RoomStateID","RoomOpCode");
                     rese.OpCode = room.RoomOpCode;
@@ -243,12 +243,12 @@ namespace cylerel.galbezo.webservice
             try
             {
                 var oldRm = new RmRoomEx().Room_Load(oldRoomID.ToInt32());
-                if (oldRm.RoomStateID != 4 && oldRm.RoomStateID != 5)
+                if (oldRm.RoomStateID != (int)EnumRoomState.开房 && oldRm.RoomStateID != (int)EnumRoomState.消费)
                 {
                     throw new Exception(oldRm.RoomName + "不是消费状态.");
                 }
                 var newRm = new RmRoomEx().Room_Load(newRoomID.ToInt32());
-                if (newRm.RoomStateID != 1)
+                if (newRm.RoomStateID != (int)EnumRoomState.空房)
                 {
                     throw new Exception(newRm.RoomName + "不是空闲状态.");
                 }

@@ -31,7 +31,7 @@ namespace cylerel.galbezo.webservice
                 #region 取得房台数据
                 RmRoomEx room = new RmRoomEx { ID = main.RoomID };
                 room.Load();
-                if ( room.RoomStateID != 4 && room.RoomStateID != 5)
+                if ( room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID != (int)EnumRoomState.消费)
                     throw new Exception("房台不是消费状态,无法下单!");
 
                 var openroom = new OpOpenRoomEx { OpCode = room.RoomOpCode }; openroom.Load("OpCode");
@@ -325,7 +325,7 @@ namespace cylerel.galbezo.webservice
             try
             {
                 room.Load();
-                if (room.RoomStateID != 4 && room.RoomStateID != 5 && room.RoomStateID != 6)
+                if (room.RoomStateID != (int)EnumRoomState.开房 && room.RoomStateID != (int)EnumRoomState.消费 && room.RoomStateID != (int)EnumRoomState.打单)
                     throw new Exception("房间状态错误，请退出系统重进.");
 
                 if (openroom == null || openroom.ID == 0)

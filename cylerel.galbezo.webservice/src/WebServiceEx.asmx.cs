@@ -130,7 +130,7 @@ namespace cylerel.galbezo.webservice
                     }
                 }
                 //转房为预订则发短信
-                if (isAutoResSms&&currentRoom.RoomStateID == 2)
+                if (isAutoResSms&&currentRoom.RoomStateID == (int)EnumRoomState.订房)
                 {
                     string msgStr = "尊敬的贵宾," + reservation.GuestName + ",您在" + new SystemParam().GetParaByCode("txtPlaceName").ParaValue +"预订的 "+sourceRoom.RoomName+"已转至 " + currentRoom.RoomName + ",将为您保留至" + reservation.ReservationTime.ToString("HH:mm") + "。";
                     string adress = (new SystemParam().GetParaByCode("txtPlaceAdress", "")).ParaValue;
