@@ -47,9 +47,8 @@ namespace cylerel.galbezo.dal
         public StStockIEx[] StockIn_Query(DateTime start, DateTime end)
         {
             var l = new List<SqlDescribe>();
-            // Dates are cut to yyyy-MM-dd, so a time of day is dropped. For example, end
-            // 2020-01-31 18:00 becomes "2020-01-31", which on a datetime column excludes rows
-            // later that day.
+            // Dates are cut to yyyy-MM-dd, the form StockInDate is stored in as text, so the
+            // whole end day is included.
             l.Add(new SqlDescribe("StockInDate", CompareOperator.Between, new object[] { start.ToString("yyyy-MM-dd"), end.ToString("yyyy-MM-dd") }));
             return this.LoadByDescribe(l.ToArrayEx());
         }
