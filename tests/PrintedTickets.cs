@@ -39,14 +39,15 @@ namespace cylerel.tests
         {
             lock (pdfTexts)
             {
-                string text;
-                if (pdfTexts.TryGetValue(file, out text)) return text;
+                //按长度和修改时间记：写到一半时读到的文字，写完后重读
+                var info = new FileInfo(file);
+                string key = file + "|" + info.Length + "|" + info.LastWriteTimeUtc.Ticks, text;
+                if (pdfTexts.TryGetValue(key, out text)) return text;
                 var p = Process.Start(new ProcessStartInfo("pdftotext", "\"" + file + "\" -")
                     { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 });
                 text = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
-                //未写完的文件取不到文字，下次再读
-                if (text.Trim().Length > 0) pdfTexts[file] = text;
+                if (text.Trim().Length > 0) pdfTexts[key] = text;
                 return text;
             }
         }
