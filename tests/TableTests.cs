@@ -105,6 +105,20 @@ namespace cylerel.tests
             Assert.Equal(date + "0001", config.LoadConfigValue(code));
         }
 
+        /// <summary>
+        /// 部门是层次树：两个顶层部门各得各的层次码
+        /// </summary>
+        [Fact]
+        public void Department_TopLevelNodesGetTheirOwnLayerCodes()
+        {
+            var first = new SyDepartmentEx { DepartmentCode = NewCode(), DeparmentName = "营销部" };
+            var second = new SyDepartmentEx { DepartmentCode = NewCode(), DeparmentName = "财务部" };
+            Add(first);
+            Add(second);
+            Assert.Equal(2, second.LayerCode.Length);
+            Assert.NotEqual(first.LayerCode, second.LayerCode);
+        }
+
         [Fact]
         public void RoomLoad_JoinsStateAreaReservationOpenRoomAndAmounts()
         {
