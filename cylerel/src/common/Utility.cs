@@ -448,6 +448,7 @@ namespace cylerel.common
         {
             // The keyword check runs both before and after stripping characters, because removing
             // quotes or underscores can join letters into a new keyword.
+            if (strValue == null) return "";
             ValidParamValue(strValue);
             return CleanInvalidChar(strValue);
         }
