@@ -53,26 +53,11 @@ namespace cylerel.dal
             }
 
 
-            // The lookup runs under the lock so it cannot race with a concurrent add.
-            PoolObjectFactory existing;
+            PoolObjectFactory fact;
+            // The lookup and the add run under one lock, so two threads missing the same key
+            // share the factory the first added.
             lock (sLock)
             {
-                sPool.TryGetValue(connectionString, out existing);
-            }
-            if (existing != null)
-            {
-                PoolObjectFactory fact = existing;
-                conn = (IDbConnection)fact.CreateObject(connectionType, connectionString);
-                if (conn.State != ConnectionState.Open)
-                    conn.Open();
-                return conn;
-            }
-
-            lock (sLock)
-            {
-                PoolObjectFactory fact;
-                // Two threads missing the same key can both get here; the second reuses the
-                // factory the first added.
                 if (!sPool.TryGetValue(connectionString, out fact))
                 {
                     int max=ConfigFactory.DalConfig.ConnectionPoolMax;
@@ -80,11 +65,11 @@ namespace cylerel.dal
                     fact = new PoolObjectFactory(max, limit);
                     sPool.Add(connectionString, fact);
                 }
-                conn = (IDbConnection)fact.CreateObject(connectionType, connectionString);
-                if (conn.State != ConnectionState.Open)
-                    conn.Open();
-                return conn;
             }
+            conn = (IDbConnection)fact.CreateObject(connectionType, connectionString);
+            if (conn.State != ConnectionState.Open)
+                conn.Open();
+            return conn;
         }
 
 
