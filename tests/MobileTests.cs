@@ -275,7 +275,9 @@ namespace cylerel.tests
             string op = Open(s.Rooms[0], emp);
             string room = s.Rooms[0].ID.ToString();
 
-            Assert.Contains("\"RoomOpCode\":\"" + op + "\"", ws.JSON_ChkCustomerOp(op, room));
+            string chk = ws.JSON_ChkCustomerOp(op, room);
+            Assert.StartsWith("{ \"Room\":", chk);
+            Assert.Contains("\"RoomOpCode\":\"" + op + "\"", chk);
             Assert.Equal("地址错误!", ws.JSON_ChkCustomerOp(op + "x", room));
 
             Assert.Equal("", ws.JSON_Add_CustomerOrders(Submit(s.Rooms[0], op, "", false, Line(s.Set, 1, SetDetails(s, 2)) + "," + Line(s.Beer, 2))));

@@ -364,7 +364,7 @@ namespace cylerel.galbezo.webservice
                 {
                     throw new Exception("地址错误!");
                 }
-                result = "{ Room:" + ToJsonEx(new RoomMobile[] { new RoomMobile(room) }) + "}";
+                result = "{ \"Room\":" + ToJsonEx(new RoomMobile[] { new RoomMobile(room) }) + "}";
             }
             catch (Exception exc)
             {
