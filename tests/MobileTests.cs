@@ -288,12 +288,22 @@ namespace cylerel.tests
                 CustomerOrders(s.Rooms[0], op).OrderBy(c => c.ID).Select(c => c.PackNo + ":" + c.GoodsID + ":" + c.GoodsCount));
 
             Assert.Equal("", ws.JSON_Mod_CustomerOrders(Submit(s.Rooms[0], op, "", false, Line(s.Beer, 1) + "," + Line(s.Fruit, 0))));
+            // 再次修改套餐：原有明细换成新提交的，不重复累加
+            Assert.Equal("", ws.JSON_Mod_CustomerOrders(Submit(s.Rooms[0], op, "", false, Line(s.Set, 1, SetDetails(s, 2)))));
+            Assert.Equal(2, CustomerOrders(s.Rooms[0], op).Count(c => c.PackNo == s.Set.ID));
+            // 价格按房台的价格方案取，不取页面提交的价格
+            Assert.Equal("", ws.JSON_Add_CustomerOrders(Submit(s.Rooms[0], op, "", false, "{'ID':" + s.Cola.ID + ",'Price':1,'GoodsCount':1}")));
+            Assert.Equal("", ws.JSON_Mod_CustomerOrders(Submit(s.Rooms[0], op, "", false, "{'ID':" + s.Loose.ID + ",'Price':1,'GoodsCount':2}")));
+            Assert.Equal(new[] { 10m, 8m }, CustomerOrders(s.Rooms[0], op).Where(c => c.GoodsID == s.Cola.ID && c.PackNo == 0 || c.GoodsID == s.Loose.ID).OrderBy(c => c.ID).Select(c => c.SubTotal));
             string list = ws.JSON_GetRoomCustomerOrderList(room, op);
             Assert.Contains("\"GoodsName\":\"啤酒" + s.Key + "\",\"GoodsTypeName\":\"酒水" + s.Key + "\",\"Unit\":\"份\",\"Price\":", list);
             Assert.Contains("\"GoodsCount\":1,\"Remarks\":null,\"GoodsDetails\":null", list);
             Assert.Contains("\"PackGoodsID\":" + s.Set.ID + ",\"GoodsName\":\"可乐" + s.Key + "\",\"GoodsDetailCount\":2", list);
             Assert.DoesNotContain("果盘", list);
             Assert.Contains("\"GoodsName\":\"散装" + s.Key + "\",\"GoodsTypeName\":\"\"", list);
+            // 套餐数量改为 0：套餐与其明细一并删除
+            Assert.Equal("", ws.JSON_Mod_CustomerOrders(Submit(s.Rooms[0], op, "", false, Line(s.Set, 0))));
+            Assert.DoesNotContain(CustomerOrders(s.Rooms[0], op), c => c.GoodsID == s.Set.ID || c.PackNo == s.Set.ID);
 
             Assert.Equal("", ws.JSON_ClearRoomCustomerOrders(room, op, emp.UserNo));
             Assert.Empty(CustomerOrders(s.Rooms[0], op));

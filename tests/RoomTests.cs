@@ -186,6 +186,7 @@ namespace cylerel.tests
             string opCode = source.RoomOpCode;
             var target = NewRoom();
             Assert.Equal("目标房间状态错误，无法换房", ws.Room_ExChange(source, OpenWithOrder(), duty, client));
+            var stale = Load(source.ID);
             Assert.Equal("", ws.Room_ExChange(source, target, duty, client));
             target = Load(target.ID);
             Assert.Equal((int)EnumRoomState.消费, target.RoomStateID);
@@ -194,6 +195,8 @@ namespace cylerel.tests
             Assert.Equal(target.ID, ws.Room_GetOpenRoom(target, client).RoomID);
             Assert.Equal((int)EnumRoomState.空房, Load(source.ID).RoomStateID);
             Assert.Contains("转房", Events(target));
+            // 原房台按库中状态判断：已换走的旧房台对象不能再换
+            Assert.Equal("原房间状态错误，无法换房", ws.Room_ExChange(stale, NewRoom(), duty, client));
 
             // 转订房：参数 IsAutoResSms 时通知客人
             var param = new SystemParam().GetParaByCode("IsAutoResSms");

@@ -71,14 +71,27 @@ namespace cylerel.galbezo.webservice
                     cusOrder.GoodsCount = goodsInfo.GoodsCount;
                     if (cusOrder.GoodsCount==0) cusOrder.MarkDeleted();
                     cusOrder.GoodsDetailCount = 0; //单品填0
-                    cusOrder.Price = goodsInfo.Price;
+                    OpGoodsEx goods = new OpGoodsEx { ID = goodsInfo.ID };
+                    goods.Load();
+                    cusOrder.Price = AppFun.JudgeRommGoodsPrice(Room, openRoom, goods);
                     cusOrder.SubTotal = cusOrder.Price * cusOrder.GoodsCount;
                     cusOrder.Remarks = goodsInfo.Remarks;
                     cusOrder.GroupName = ""; //单品无分组信息
                     cusOrder.IsFixed = false;
                     arrCustomers.Add(cusOrder);
 
-                    if (goodsInfo.GoodsDetails != null && goodsInfo.GoodsDetails.Length > 0)
+                    bool hasDetails = goodsInfo.GoodsDetails != null && goodsInfo.GoodsDetails.Length > 0;
+                    OpOrderCustomerEx[] oldDetails = new OpOrderCustomerEx { OpCode = Room.RoomOpCode, PackNo = goodsInfo.ID }.LoadAll("OpCode", "PackNo");
+                    if (oldDetails != null && (hasDetails || cusOrder.GoodsCount == 0))
+                    {
+                        //再次修改套餐或数量为0时,先删除原有的套餐明细
+                        foreach (OpOrderCustomerEx detail in oldDetails)
+                        {
+                            detail.MarkDeleted();
+                            arrCustomers.Add(detail);
+                        }
+                    }
+                    if (hasDetails && cusOrder.GoodsCount > 0)
                     {
                         arrCustomers.AddRange(SetToCustomerOrderDetail(cusOrder, goodsInfo.GoodsDetails));
                     }

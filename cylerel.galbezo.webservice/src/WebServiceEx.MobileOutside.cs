@@ -429,7 +429,9 @@ namespace cylerel.galbezo.webservice
                         order.MarkAdded();
                     }
                     order.GoodsDetailCount = 0;
-                    order.Price = item.Price;
+                    OpGoodsEx goods = new OpGoodsEx { ID = item.ID };
+                    goods.Load();
+                    order.Price = AppFun.JudgeRommGoodsPrice(room, openRoomInfo, goods);
                     order.SubTotal = order.Price * (decimal)order.GoodsCount;
                     order.Remarks = item.Remarks;
                     order.GroupName = "";

@@ -33,6 +33,7 @@ namespace cylerel.galbezo.webservice
             string msg = "";
             try
             {
+                sourceRoom = new RmRoomEx().Room_Load(sourceRoom.ID);
                 if (sourceRoom.RoomStateID != (int)EnumRoomState.订房 && sourceRoom.RoomStateID != (int)EnumRoomState.带位 && sourceRoom.RoomStateID != (int)EnumRoomState.开房 && sourceRoom.RoomStateID != (int)EnumRoomState.消费 && sourceRoom.RoomStateID != (int)EnumRoomState.打单) return "原房间状态错误，无法换房";
                 
                 currentRoom = new RmRoomEx().Room_Load(currentRoom.ID);

@@ -417,10 +417,10 @@ namespace cylerel.dal
         private void BindReaderCommond(IDataReader dr, IDbCommand cmd)
         {
             if (dr == null) return; 
-            // Hash codes are the key, so two live readers with equal hash codes throw here.
-            if (!mBindReaderCommond.ContainsKey(dr.GetHashCode()))
+            // The reader itself is the key, so a reader whose hash code equals another's still gets its own entry.
+            if (!mBindReaderCommond.ContainsKey(dr))
             {
-                mBindReaderCommond.Add(dr.GetHashCode(), cmd);
+                mBindReaderCommond.Add(dr, cmd);
             }
             else throw new Exception("存在相同的HashCode?");
         }
@@ -432,11 +432,11 @@ namespace cylerel.dal
         public void ReleaseDataReader(IDataReader dr)
         {
             if (dr == null) return;
-            if (mBindReaderCommond.ContainsKey(dr.GetHashCode()))
+            if (mBindReaderCommond.ContainsKey(dr))
             {
                 // The command is closed before the reader.
-                IDbCommand cmd = (IDbCommand)mBindReaderCommond[dr.GetHashCode()];
-                mBindReaderCommond.Remove(dr.GetHashCode());
+                IDbCommand cmd = (IDbCommand)mBindReaderCommond[dr];
+                mBindReaderCommond.Remove(dr);
                 CloseCommand(cmd);
             }
             CloseDataReader(dr);
