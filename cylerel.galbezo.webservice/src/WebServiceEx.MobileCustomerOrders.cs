@@ -81,14 +81,17 @@ namespace cylerel.galbezo.webservice
                     arrCustomers.Add(cusOrder);
 
                     bool hasDetails = goodsInfo.GoodsDetails != null && goodsInfo.GoodsDetails.Length > 0;
-                    OpOrderCustomerEx[] oldDetails = new OpOrderCustomerEx { OpCode = Room.RoomOpCode, PackNo = goodsInfo.ID }.LoadAll("OpCode", "PackNo");
-                    if (oldDetails != null && (hasDetails || cusOrder.GoodsCount == 0))
+                    if (hasDetails || cusOrder.GoodsCount == 0)
                     {
                         //再次修改套餐或数量为0时,先删除原有的套餐明细
-                        foreach (OpOrderCustomerEx detail in oldDetails)
+                        OpOrderCustomerEx[] oldDetails = new OpOrderCustomerEx { OpCode = Room.RoomOpCode, PackNo = goodsInfo.ID }.LoadAll("OpCode", "PackNo");
+                        if (oldDetails != null)
                         {
-                            detail.MarkDeleted();
-                            arrCustomers.Add(detail);
+                            foreach (OpOrderCustomerEx detail in oldDetails)
+                            {
+                                detail.MarkDeleted();
+                                arrCustomers.Add(detail);
+                            }
                         }
                     }
                     if (hasDetails && cusOrder.GoodsCount > 0)
